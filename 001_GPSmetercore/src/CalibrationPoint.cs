@@ -1,9 +1,5 @@
 using GeoFramework;
 using System.Drawing;
-using OpenNETCF;
-using OpenNETCF.IO;
-using OpenNETCF.Win32;
-using OpenNETCF.Threading;
 
 namespace GPSmeter_core
 {

@@ -278,7 +278,7 @@ namespace GPSmeter_core
 		/// <param name="lang">The lang.</param>
 		public static void SetLanguage(string lang)
 		{
-			ConfigManager.lang = lang;
+			LangID = lang;
 			
 			SaveConfigData();
 		}
@@ -287,7 +287,7 @@ namespace GPSmeter_core
 		/// </summary>
 		public static void SaveConfigData()
 		{
-			string cfgpath = Core.Homepath + "\\" + dbfile;
+			string cfgpath = Path.Combine(Core.Homepath, dbfile);
 			try
 			{
 				XmlTextWriter wr = new XmlTextWriter(cfgpath, Encoding.ASCII);
@@ -417,7 +417,7 @@ namespace GPSmeter_core
 		/// </summary>
 		public static void LoadConfigData()
 		{
-			string cfgpath = Core.Homepath + "\\" + dbfile;
+			string cfgpath = Path.Combine(Core.Homepath, dbfile);
 			ownername = Core.ReadOwnerinformation();
 			try
 			{

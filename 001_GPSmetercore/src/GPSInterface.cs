@@ -1,8 +1,6 @@
 using System;
-using OpenNETCF;
-using OpenNETCF.IO;
-using OpenNETCF.Win32;
-using OpenNETCF.Threading;
+using System.IO;
+using System.Threading;
 using GeoFramework;
 using GeoFramework.Gps;
 using GeoFramework.Gps.Nmea;
@@ -31,6 +29,27 @@ namespace GPSmeter_core
 
             myinterpreter.SentenceReceived += new NmeaSentenceEventHandler(myinterpreter_SentenceReceived);
 
+        }
+
+        /// <summary>
+        /// Connects to the GPS receiver at the given port (device or file) and starts the interpreter.
+        /// The port is opened in the background, since a device may wait for its receiver.
+        /// </summary>
+        public static void Connect(string port)
+        {
+            Thread opener = new Thread(delegate()
+            {
+                try
+                {
+                    myinterpreter.Start(File.Open(port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                }
+                catch (Exception)
+                {
+                    ConfigManager.PlaySound("FixLost");
+                }
+            });
+            opener.IsBackground = true;
+            opener.Start();
         }
 
         public static NmeaInterpreter Interpreter

@@ -14,6 +14,62 @@ namespace GPSmeter_core
         private static List<String> langES = new List<string>();
         private static List<String> langFR = new List<string>();
         private static List<String> langIT = new List<string>();
+
+        private string sourceID;
+        private string targetID;
+        private Dictionary<string, Dictionary<string, string>> translations = new Dictionary<string, Dictionary<string, string>>();
+
+        /// <summary>
+        /// Creates a language manager translating texts of the source language.
+        /// </summary>
+        /// <param name="sourceID">Language the texts are written in.</param>
+        /// <param name="targetID">Language the texts are translated to.</param>
+        public LanguageManager(string sourceID, string targetID)
+        {
+            this.sourceID = sourceID;
+            this.targetID = targetID;
+        }
+
+        /// <summary>
+        /// Adds a translation: one text per line, source text and translation divided by a tab.
+        /// </summary>
+        public void AddTranslation(string langID, Stream stream)
+        {
+            if (stream == null)
+                return;
+            Dictionary<string, string> texts = new Dictionary<string, string>();
+            StreamReader sr = new StreamReader(stream, Encoding.UTF8);
+            string line;
+            while ((line = sr.ReadLine()) != null)
+            {
+                string[] parts = line.Split('\t');
+                if (parts.Length == 2 && !line.StartsWith("#"))
+                    texts[parts[0].Replace("\\n", "\n")] = parts[1].Replace("\\n", "\n");
+            }
+            sr.Close();
+            translations[langID] = texts;
+        }
+
+        /// <summary>
+        /// Sets the language the texts are translated to.
+        /// </summary>
+        public void SetTargetID(string langID)
+        {
+            targetID = langID;
+        }
+
+        /// <summary>
+        /// Translates a text of the source language to the target language.
+        /// </summary>
+        /// <returns>The translation, or the text itself if there is none.</returns>
+        public string Translate(string text)
+        {
+            string translated;
+            if (targetID != sourceID && translations.ContainsKey(targetID) &&
+                translations[targetID].TryGetValue(text, out translated))
+                return translated;
+            return text;
+        }
         
         public static bool LoadLocalizations()
         {
@@ -71,7 +127,7 @@ namespace GPSmeter_core
             try
             {
                 int index = -1;
-                if (ConfigManager.lang.CompareTo("EN") != 0)
+                if (ConfigManager.LangID.CompareTo("EN") != 0)
                 {
                     for (int i = 0; i < langEN.Count; i++)
                     {
@@ -87,10 +143,10 @@ namespace GPSmeter_core
                 if (index == -1) return englishtext.Replace("<WEBSITE>"
                                 ,LanguageManager.GetWebsite());
 
-                if (ConfigManager.lang.CompareTo("DE") == 0) text = langDE[index];
-                if (ConfigManager.lang.CompareTo("ES") == 0) text = langES[index];
-                if (ConfigManager.lang.CompareTo("FR") == 0) text = langFR[index];
-                if (ConfigManager.lang.CompareTo("IT") == 0) text = langIT[index];
+                if (ConfigManager.LangID.CompareTo("DE") == 0) text = langDE[index];
+                if (ConfigManager.LangID.CompareTo("ES") == 0) text = langES[index];
+                if (ConfigManager.LangID.CompareTo("FR") == 0) text = langFR[index];
+                if (ConfigManager.LangID.CompareTo("IT") == 0) text = langIT[index];
             }
             catch (Exception)
             {
@@ -103,7 +159,7 @@ namespace GPSmeter_core
 
         public static String GetWebsite()
         {
-            if (ConfigManager.lang.CompareTo("DE") == 0) return "http://www.vendor-de.example";
+            if (ConfigManager.LangID.CompareTo("DE") == 0) return "http://www.vendor-de.example";
             else return "http://www.vendor.example";
         }
     }

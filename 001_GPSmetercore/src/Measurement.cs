@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using GeoFramework.Gps.PocketPC;
 using GeoFramework;
-using MASPware.Serial;
 using System.IO;
 
 using System.Threading;
@@ -197,7 +195,7 @@ namespace GPSmeter_core
         {
             get
             {
-                if (dbFilename.Trim().Length == 0) dbFilename = Core.MeasurementsPath + "\\" + Core.PrepareForSave(Created) + ".msr";
+                if (dbFilename.Trim().Length == 0) dbFilename = Path.Combine(Core.MeasurementsPath, Core.PrepareForSave(Created) + ".msr");
                 return dbFilename;
             }
         }
@@ -649,7 +647,7 @@ namespace GPSmeter_core
                 xw.WriteStartElement("gpx");
                 xw.WriteAttributeString("version", "1.1");
                 xw.WriteAttributeString("creator", "Northwind GPSmeter Professional Edition");
-                xw.WriteElementString("metadata", "Northwind GPSmeter Professional Edition " + ConfigManager.LongVersionString + " - " + ConfigManager.myLanguageManager.GetWebsite());
+                xw.WriteElementString("metadata", "Northwind GPSmeter Professional Edition " + ConfigManager.LongVersionString + " - " + LanguageManager.GetWebsite());
 
                 xw.WriteStartElement("trk");
                 xw.WriteElementString("name", Name);

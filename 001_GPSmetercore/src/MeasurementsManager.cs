@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GeoFramework;
-using GeoFramework.UI;
 using GeoFramework.Gps;
 using System.IO;
 using System.Windows.Forms;

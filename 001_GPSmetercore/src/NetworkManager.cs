@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 
-using DorsaVia;
 
 namespace GPSmeter_core
 {

@@ -7,7 +7,6 @@ using GPSmeter_core;
 
 using MASPware.Windows.Forms;
 
-using Microsoft.WindowsCE.Forms;
 
 namespace GPSmeterPE_WM
 {

@@ -7,6 +7,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.Xml;
 using GeoFramework;
+using GPSmeter_core;
 
 namespace OverlayCalibrator
 {

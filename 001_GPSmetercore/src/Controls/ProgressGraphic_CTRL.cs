@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GeoFramework;
-using MASPWare;
-using MASPWare.Windows.Presentation;
 
 namespace GPSmeter_core.Controls
 {

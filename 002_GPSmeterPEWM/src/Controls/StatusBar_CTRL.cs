@@ -71,13 +71,13 @@ namespace GPSmeterPE_WM.Controls
                 if (MeasurementsManager.CurrentMeasurement != null)
                 {
                     this.Text = MeasurementsManager.CurrentMeasurement.ToString();
-                    if (MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.OnePulse ||
-                        MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Error ||
-                        MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.QuickMeasure ||
-                        MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Idle)
+                    if (MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Loading ||
+                        MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Saving ||
+                        MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Exporting ||
+                        MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.AutoSaving)
                     {
                         min = 0;
-                        if (MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.OnePulse)
+                        if (MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Loading)
                         {
                             max = MeasurementsManager.CurrentMeasurement.MPStatusCounter;
                             value = MeasurementsManager.CurrentMeasurement.Count;

@@ -286,7 +286,7 @@ namespace GPSmeterPE_WM.Tabs
 		{
 			if (MeasurementsManager.CurrentMeasurement != null)
 			{
-				if (MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.NotStarted ||
+				if (MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Stopped ||
 				    MeasurementsManager.CurrentMeasurement.Status == Measurement.MeasurementStatus.Paused)
 				{
 					dataGrid1.Enabled = false;

@@ -448,7 +448,7 @@ namespace GPSmeterPE_WM.Tabs
         private void BTN_action_Click(object sender, EventArgs e)
         {
             // Start / Stop
-            if (MeasurementsManager.OneTimeMeasurement.Status != Measurement.MeasurementStatus.Active) // start
+            if (MeasurementsManager.OneTimeMeasurement.Status != Measurement.MeasurementStatus.Running) // start
             {
                 if (GPSinterface.GotFix3D)
                 {

@@ -22,7 +22,7 @@ namespace GPSmeterPE_WM.Tabs
         {
             this.changing = true;
             this.InitializeComponent();
-            this.satellitesBar2.Mode = GPSmeter_core.Controls.Satellites.Modes.Classic;
+            this.satellitesBar2.Mode = GPSmeter_core.Controls.Satellites.Modes.Circle;
             this.checkBox1.Checked = this.satellitesBar2.Northed;
             this.changing = false;
         }

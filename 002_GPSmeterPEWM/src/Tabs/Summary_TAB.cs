@@ -81,7 +81,7 @@ namespace GPSmeterPE_WM.Tabs
 				{
 					LBL_cur_created_value.Text = MeasurementsManager.CurrentMeasurement.Created.ToShortDateString()+" "+MeasurementsManager.CurrentMeasurement.Created.ToShortTimeString();
 					LBL_cur_name_value.Text = MeasurementsManager.CurrentMeasurement.Name;
-					if(MeasurementsManager.CurrentMeasurement.Status == GPSmeter_core.Measurement.MeasurementStatus.error)
+					if(MeasurementsManager.CurrentMeasurement.Status == GPSmeter_core.Measurement.MeasurementStatus.Loading)
 					{
 						LBL_cur_points_value.Text = MeasurementsManager.CurrentMeasurement.StatusString;
 						LBL_cur_duration_value.Text = MeasurementsManager.CurrentMeasurement.StatusString;

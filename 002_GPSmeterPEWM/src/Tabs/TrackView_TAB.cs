@@ -414,11 +414,11 @@ namespace GPSmeterPE_WM.Tabs
             if (!GPSinterface.GotFix2D)
             {
                 BTN_live.Enabled = false;
-                trackGraphic_CTRL1.Mode = TrackGraphic_CTRL.Modes.History;
+                trackGraphic_CTRL1.Mode = TrackGraphic_CTRL.Modes.custom;
             }
             else
                 BTN_live.Enabled = true;
-            if (trackGraphic_CTRL1.Mode == TrackGraphic_CTRL.Modes.Live)
+            if (trackGraphic_CTRL1.Mode == TrackGraphic_CTRL.Modes.live)
                 BTN_move.Enabled = false;
             else
                 BTN_move.Enabled = true;
@@ -466,10 +466,10 @@ namespace GPSmeterPE_WM.Tabs
 
         private void CMI_switch_Click(object sender, EventArgs e)
         {
-            if (trackGraphic_CTRL1.Mode == TrackGraphic_CTRL.Modes.History)
-                trackGraphic_CTRL1.Mode = TrackGraphic_CTRL.Modes.Live;
+            if (trackGraphic_CTRL1.Mode == TrackGraphic_CTRL.Modes.custom)
+                trackGraphic_CTRL1.Mode = TrackGraphic_CTRL.Modes.live;
             else
-                trackGraphic_CTRL1.Mode = TrackGraphic_CTRL.Modes.History;
+                trackGraphic_CTRL1.Mode = TrackGraphic_CTRL.Modes.custom;
         }
 
         private void CMI_info_Click(object sender, EventArgs e)
@@ -479,7 +479,7 @@ namespace GPSmeterPE_WM.Tabs
 
         private void CMI_lineal_Click(object sender, EventArgs e)
         {
-            trackGraphic_CTRL1.CurrentMode = TrackGraphic_CTRL.WorkingModes.Lineal;
+            trackGraphic_CTRL1.CurrentMode = TrackGraphic_CTRL.WorkingModes.Beeline;
         }
 
         private void MI_trackcolor_black_Click(object sender, EventArgs e)

@@ -30,7 +30,7 @@ namespace GPSmeterPE_WM.Tabs
             listView1.BringToFront();
 
             LBL_eta_text.Text = "ETA";
-            compass_CTRL1.MyMode = Compass_CTRL.Mode.Pompass;
+            compass_CTRL1.MyMode = Compass_CTRL.Mode.Custom;
             compass_CTRL1.Border = false;
 
             ReformatIcons();
@@ -54,7 +54,7 @@ namespace GPSmeterPE_WM.Tabs
             IL_dummy.Dispose();
             IL_dummy = new ImageList();
             IL_dummy2.Images.Clear();
-            if (GraphicsManager.IsVGA)
+            if (ConfigManager.IsVGA)
             {
                 IL_dummy.ImageSize = new Size(64, 64);
                 IL_dummy2.ImageSize = new Size(32, 32);
@@ -304,7 +304,7 @@ namespace GPSmeterPE_WM.Tabs
                     if (saveFileDialog1.FilterIndex == 2)
                         WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.GPX);
                     if (saveFileDialog1.FilterIndex == 3)
-                        WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.Raw);
+                        WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.CSV);
                     MessageBox.Show(ConfigManager.myLanguageManager.Translate("Waypoint export successfully done."),
                         ConfigManager.myLanguageManager.Translate("Export done!"),
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
@@ -325,7 +325,7 @@ namespace GPSmeterPE_WM.Tabs
                     if (saveFileDialog1.FilterIndex == 2)
                         WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.GPX);
                     if (saveFileDialog1.FilterIndex == 3)
-                        WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.Raw);
+                        WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.CSV);
                     MessageBox.Show(ConfigManager.myLanguageManager.Translate("Waypoint export successfully done."),
                         ConfigManager.myLanguageManager.Translate("Export done!"),
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.IO;
 using GeoFramework;
-using GeoFramework.Gps.PocketPC;
 using OpenNETCF.Windows.Forms;
 using System.Net;
 using System.Text;
