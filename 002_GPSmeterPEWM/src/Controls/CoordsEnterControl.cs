@@ -120,6 +120,7 @@ namespace GPSmeterPE_WM.Controls
 			set {				
 				lati = value.Latitude;
 				longi = value.Longitude;
+				positionOk = true;
 				Refill(true);
 			}
 		}
