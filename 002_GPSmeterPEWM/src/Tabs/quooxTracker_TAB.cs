@@ -61,13 +61,14 @@ namespace GPSmeterPE_WM.Tabs
 
 		private void Localize()
 		{
+            int index = comboBox1.SelectedIndex;
             comboBox1.Items.Clear();
             comboBox1.Items.Add(GPSmeter_core.ConfigManager.myLanguageManager.Translate("every <X> seconds").Replace("<X>", "5"));
             comboBox1.Items.Add(GPSmeter_core.ConfigManager.myLanguageManager.Translate("every <X> seconds").Replace("<X>", "10"));
             comboBox1.Items.Add(GPSmeter_core.ConfigManager.myLanguageManager.Translate("every <X> seconds").Replace("<X>", "15"));
             comboBox1.Items.Add(GPSmeter_core.ConfigManager.myLanguageManager.Translate("every <X> seconds").Replace("<X>", "30"));
 
-            comboBox1.SelectedIndex = 0;
+            comboBox1.SelectedIndex = index < 0 ? 0 : index;
 
             LBL_infoheader.Text = GPSmeter_core.ConfigManager.myLanguageManager.Translate("Information at <X>").Replace("<X>", "http://www.quoox.net");
 
