@@ -583,7 +583,7 @@ namespace GPSmeter_core.Controls
                         pointsToDraw = new Point[this.Width];
                     }
                     else
-                        pointsToDraw = new Point[endID - startID];
+                        pointsToDraw = new Point[endID - startID + 1];
 
                     for (int i = 0; i < pointsToDraw.Length; i++)
                     {
@@ -619,9 +619,9 @@ namespace GPSmeter_core.Controls
                 switch (myMode)
                 {
                     case DisplayMode.Speed:
-                        return GPSinterface.CurrentSpeed.ToLocalUnitType().Value;
+                        return GPSinterface.CurrentSpeed.ToMetersPerSecond().Value;
                     case DisplayMode.Altitude:
-                        return GPSinterface.CurrentAltitude.ToLocalUnitType().Value;
+                        return GPSinterface.CurrentAltitude.ToMeters().Value;
                     default:
                         myMode = DisplayMode.Speed;
                         return this.CurrentValue;

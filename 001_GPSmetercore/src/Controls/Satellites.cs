@@ -220,7 +220,7 @@ namespace GPSmeter_core.Controls
                         }
                         f = new Font(FontFamily.GenericMonospace, f.Size - 1, FontStyle.Regular);
 
-                        double dur = interpreter.Satellites[satt].Elevation.DecimalDegrees / 90;
+                        double dur = (90 - interpreter.Satellites[satt].Elevation.DecimalDegrees) / 90;
                         Point p = CalculateEndpoint(interpreter.Satellites[satt].Azimuth.DecimalDegrees, dur, heading, clientrect);
 
                         Color c = Color.Green;

@@ -93,7 +93,7 @@ namespace GPSmeterPE_WM.Controls {
             // 
             // LBL_T
             // 
-            this.LBL_T.Font = new System.Drawing.Font("Tahoma", 18F, System.Drawing.FontStyle.Bold);
+            this.LBL_T.Font = new System.Drawing.Font("Tahoma", 15F, System.Drawing.FontStyle.Bold);
             this.LBL_T.Location = new System.Drawing.Point(3, 3);
             this.LBL_T.Name = "LBL_T";
             this.LBL_T.Size = new System.Drawing.Size(143, 25);
@@ -102,7 +102,7 @@ namespace GPSmeterPE_WM.Controls {
             // 
             // LBL_MS
             // 
-            this.LBL_MS.Font = new System.Drawing.Font("Tahoma", 16F, System.Drawing.FontStyle.Regular);
+            this.LBL_MS.Font = new System.Drawing.Font("Tahoma", 14F, System.Drawing.FontStyle.Regular);
             this.LBL_MS.Location = new System.Drawing.Point(3, 26);
             this.LBL_MS.Name = "LBL_MS";
             this.LBL_MS.Size = new System.Drawing.Size(143, 24);
@@ -148,7 +148,7 @@ namespace GPSmeterPE_WM.Controls {
             // 
             // LBL_full
             // 
-            this.LBL_full.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Regular);
+            this.LBL_full.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Regular);
             this.LBL_full.Location = new System.Drawing.Point(3, 50);
             this.LBL_full.Name = "LBL_full";
             this.LBL_full.Size = new System.Drawing.Size(143, 16);
