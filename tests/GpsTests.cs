@@ -77,22 +77,38 @@ namespace GPSmeter.Tests
         [Fact]
         public void RunningMeasurementRecordsMovingReceiver()
         {
+            // 10 knots east: about 5.1 m a second, climbing 1 m a second
+            DateTime utc = new DateTime(2026, 6, 1, 8, 0, 0, DateTimeKind.Utc);
+            double step = 0.0000686;
+            Func<int, string[]> fix = second => TestSupport.Fix(utc.AddSeconds(second), 47.5, 8.25 + second * step, 430 + second, 10, 90, 1.0);
+            // the interpreter averages the last five positions and the last three altitudes
+            for (int second = -5; second <= 0; second++)
+                TestSupport.Feed(fix(second));
             Measurement measurement = new Measurement(false);
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
             measurement.Start();
-            DateTime utc = DateTime.UtcNow;
-            for (int second = 0; second < 5; second++)
+            int taken = 0;
+            for (int second = 1; second <= 4; second++)
             {
-                // 10 knots east: about 5.1 m a second
-                TestSupport.Feed(TestSupport.Fix(utc.AddSeconds(second), 47.5, 8.25 + second * 0.0000686, 430, 10, 90, 1.0));
-                Thread.Sleep(1000);
+                // the next position right after each point taken
+                for (int i = 0; i < 60 && measurement.Count == taken; i++)
+                    Thread.Sleep(50);
+                taken = measurement.Count;
+                if (second < 4)
+                    TestSupport.Feed(fix(second));
             }
             measurement.Stop(false);
             for (int i = 0; i < 30 && measurement.Status != Measurement.MeasurementStatus.Stopped; i++)
                 Thread.Sleep(100);
 
-            Assert.True(measurement.Count >= 3);
-            Assert.True(measurement.Distance2D.ToMeters().Value > 5);
             Assert.Equal(Measurement.MeasurementStatus.Stopped, measurement.Status);
+            Assert.Equal(4, taken);
+            double leg = MeasurementsManager.CalculateDistance2D(47.5, 8.25, 47.5, 8.25 + step);
+            Assert.Equal(3 * leg, measurement.Distance2D.ToMeters().Value, 3);
+            Assert.Equal(leg, measurement.MaximumSpeed.ToMetersPerSecond().Value, 1);
+            Assert.Equal(429, measurement.MinimumAltitude.ToMeters().Value, 6);
+            Assert.Equal(432, measurement.MaximumAltitude.ToMeters().Value, 6);
+            Assert.InRange(measurement.MeteringTime, TimeSpan.FromSeconds(3.9), watch.Elapsed);
         }
     }
 }

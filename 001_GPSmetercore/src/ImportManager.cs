@@ -55,7 +55,7 @@ namespace GPSmeter_core
                                     mea.Status = Measurement.MeasurementStatus.Importing;
                                     MeasurementsManager.Add(mea);
                                     bool trk_done = false;
-                                    while (reader.Read() && !trk_done)
+                                    while (!trk_done && reader.Read())
                                     {
                                         switch (reader.NodeType)
                                         {
@@ -74,7 +74,6 @@ namespace GPSmeter_core
                                                 {
                                                     double lat = Core.parseDoubleValue(reader.GetAttribute("lat"));
                                                     double lon = Core.parseDoubleValue(reader.GetAttribute("lon"));
-                                                    reader.Read();
                                                     DateTime time = DateTime.Now;
                                                     double height = 0;
                                                     while (reader.Read())
@@ -113,7 +112,7 @@ namespace GPSmeter_core
                                     wpt.Latitude = new Latitude(Core.parseDoubleValue(reader.GetAttribute("lat")));
                                     wpt.Longitude = new Longitude(Core.parseDoubleValue(reader.GetAttribute("lon")));
                                     bool wpt_done = false;
-                                    while (reader.Read() && !wpt_done)
+                                    while (!wpt_done && reader.Read())
                                     {
                                         switch (reader.NodeType)
                                         {
@@ -205,7 +204,7 @@ namespace GPSmeter_core
                                     string name = Core.Timestamp;
                                     string desc = "";
                                     bool placemark_done = false;
-                                    while (reader.Read() && !placemark_done)
+                                    while (!placemark_done && reader.Read())
                                     {
                                         switch (reader.NodeType)
                                         {
@@ -219,7 +218,7 @@ namespace GPSmeter_core
                                                     reader.Read();
                                                     name = reader.Value;
                                                 }
-                                                if (reader.Name.Equals("desc"))
+                                                if (reader.Name.Equals("description"))
                                                 {
                                                     reader.Read();
                                                     desc = reader.Value;

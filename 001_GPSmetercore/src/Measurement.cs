@@ -286,7 +286,7 @@ namespace GPSmeter_core
         public void Stop(bool save)
         {
             saveAfterStop = save;
-            if (isMeasuring==false) Runner();
+            if (isMeasuring==false && Status != MeasurementStatus.Unloaded) Runner(); // an unloaded one has no points to save
             else isMeasuring = false;
         }
 
@@ -324,7 +324,7 @@ namespace GPSmeter_core
                             // Additional logic - add also stop point
                             if (lastAddedPoint != null)
                             {
-                                if (lastAddedPoint.Speed.Value == 0)
+                                if (lastAddedPoint.Speed.Value == 0 && lastAddedPoint != Last)
                                 {
                                     Add(lastAddedPoint);
                                 }
@@ -664,7 +664,7 @@ namespace GPSmeter_core
                     xw.WriteStartElement("trkpt");
                     xw.WriteAttributeString("lon", Get(i).Longitude.DecimalDegrees.ToString().Replace(",", "."));
                     xw.WriteAttributeString("lat", Get(i).Latitude.DecimalDegrees.ToString().Replace(",", "."));
-                    xw.WriteElementString("time", Get(i).Timestamp.ToString("s"));
+                    xw.WriteElementString("time", Get(i).Timestamp.ToUniversalTime().ToString("s") + "Z");
                     xw.WriteElementString("ele", Get(i).Altitude.ToMeters().Value.ToString().Replace(",", "."));
                     xw.WriteEndElement();
 
@@ -1034,8 +1034,8 @@ namespace GPSmeter_core
                 }
 
             }
-            // Unload
-            if (!autoSaving && unloadAfterSave)
+            // Unload, but never a measurement still recording
+            if (!autoSaving && unloadAfterSave && oldStatus != MeasurementStatus.Running && oldStatus != MeasurementStatus.Paused)
             {
                 myPoints.Clear();
                 myPoints = null;

@@ -357,7 +357,7 @@ namespace GPSmeter_core
                 }
                 if (GPSinterface.GotFix2D)
                 {
-                    if ((ConfigManager.limits_topaltitude_activated && GPSinterface.CurrentAltitude.Value > ConfigManager.limits_topaltitude) || (ConfigManager.limits_topspeed_activated && GPSinterface.CurrentSpeed.Value > ConfigManager.limits_topspeed))
+                    if (TopValuesPassed)
                         topvalues = true;
                     else
                     {
@@ -380,6 +380,14 @@ namespace GPSmeter_core
             }
 
             isMeasuring = false;
+        }
+
+        /// <summary>
+        /// Liegen Höhe (m) oder Geschwindigkeit (km/h) über den aktivierten Grenzwerten der Warnungen?
+        /// </summary>
+        public static bool TopValuesPassed
+        {
+            get { return (ConfigManager.limits_topaltitude_activated && GPSinterface.CurrentAltitude.Value > ConfigManager.limits_topaltitude) || (ConfigManager.limits_topspeed_activated && GPSinterface.CurrentSpeed.ToKilometersPerHour().Value > ConfigManager.limits_topspeed); }
         }
         #endregion
 

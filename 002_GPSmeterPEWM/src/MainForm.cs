@@ -256,8 +256,6 @@ namespace GPSmeterPE_WM
             }
             if (ConfigManager.startmaximized)
                 this.WindowState = FormWindowState.Maximized;
-            ImportManager.ImportDoneGPX += new ImportManager.d_importDoneGPX(ImportDone);
-            ImportManager.ImportDoneKML += new ImportManager.d_importDoneKML(ImportDone);
             LocalizeForm();
         }
 
@@ -279,6 +277,13 @@ namespace GPSmeterPE_WM
                 case 11:
                     ProgressGraphic_CTRL progress = new ProgressGraphic_CTRL();
                     if (id == 11) progress.Switch();
+                    LanguageManager lm = ConfigManager.myLanguageManager;
+                    progress.ContextMenu = new ContextMenu(new MenuItem[] {
+                        new MenuItem(lm.Translate("Zoom in"), delegate { progress.ZoomIn(); }),
+                        new MenuItem(lm.Translate("Zoom out"), delegate { progress.ZoomOut(); }),
+                        new MenuItem(lm.Translate("Unzoom"), delegate { progress.Unzoom(); }),
+                        new MenuItem(lm.Translate("Move") + " [<]", delegate { progress.MoveLeft(); }),
+                        new MenuItem(lm.Translate("Move") + " [>]", delegate { progress.MoveRight(); }) });
                     return progress;
                 case 12: return new Compass_CTRL();
                 case 13:
@@ -324,6 +329,8 @@ namespace GPSmeterPE_WM
 
         private void MainForm_Load(object sender, EventArgs e)
         {
+            ImportManager.ImportDoneGPX += new ImportManager.d_importDoneGPX(ImportDone);
+            ImportManager.ImportDoneKML += new ImportManager.d_importDoneKML(ImportDone);
             ConfigManager.ShowUnregRestrictionMessageBox();
             if (ConfigManager.gpsautoconnect)
                 GPSinterface.Connect(ConfigManager.GPS_COM);
@@ -467,6 +474,7 @@ namespace GPSmeterPE_WM
                 MessageBox.Show(ConfigManager.myLanguageManager.Translate("No measurement selected!"), ConfigManager.myLanguageManager.Translate("Error!"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
             else
             {
+                MeasurementsManager.CurrentMeasurement.LoadFull(); // an unloaded one has no points to export
                 saveFileDialog1.Filter = "Google Earth KML|*.kml|GPS Exchange Format GPX|*.gpx|CSV Raw Format|*.csv";
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {

@@ -34,6 +34,9 @@ namespace MASPware
         {
             try
             {
+                // Mono's player waits for ever when there is no sound device (no /dev/snd)
+                if (Environment.OSVersion.Platform == PlatformID.Unix && !Directory.Exists("/dev/snd"))
+                    return;
                 byte[] wav = this.ReadData();
                 if (wav != null && wav.Length > 0)
                 {

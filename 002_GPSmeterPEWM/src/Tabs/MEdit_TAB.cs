@@ -276,6 +276,15 @@ namespace GPSmeterPE_WM.Tabs
 
 		private void RefillRunner()
 		{
+			// Unloaded measurements have no points: load them full first
+			Measurement current = MeasurementsManager.CurrentMeasurement;
+			if (current != null && current.Status == Measurement.MeasurementStatus.Unloaded)
+			{
+				current.LoadFull();
+				do System.Threading.Thread.Sleep(100);
+				while (current.Status == Measurement.MeasurementStatus.Loading);
+			}
+			
 			if (this.InvokeRequired)
 				this.Invoke(new d_UpdateDataGrid(UpdateGrid));
 			else

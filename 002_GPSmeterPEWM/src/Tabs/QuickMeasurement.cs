@@ -375,7 +375,7 @@ namespace GPSmeterPE_WM.Tabs
             LBL_strecke.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meter),false,false);
             LBL_beeline_text.Text = ConfigManager.myLanguageManager.Translate("Beeline") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false) + "]";
             LBL_beeline.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false,false);
-            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false) + "]";
+            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false) + "]";
             LBL_diffh.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false,false);
             LBL_maxalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(maxalt, GeoFramework.DistanceUnit.Meter),true,false) + " (" + ConfigManager.myLanguageManager.Translate("max") + ")";
             LBL_minalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(minalt, GeoFramework.DistanceUnit.Meter),true,false) + " (" + ConfigManager.myLanguageManager.Translate("min") + ")";
@@ -416,7 +416,7 @@ namespace GPSmeterPE_WM.Tabs
                             LBL_maxalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(maxalt, GeoFramework.DistanceUnit.Meter),true,false) + " (max)";
                             LBL_minalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(minalt, GeoFramework.DistanceUnit.Meter),true,false) + " (min)";
                             LBL_topspeed.Text = MeasurementsManager.FormatSpeed(new GeoFramework.Speed(topspeed, GeoFramework.SpeedUnit.MeterPerSecond)) + " (max)";
-                            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false) + "]";
+                            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false) + "]";
                             LBL_diffh.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false,false);
 
                             LBL_startpos.Text = MeasurementsManager.FormatPosition(MeasurementsManager.OneTimeMeasurement.First.Position);
@@ -504,6 +504,8 @@ namespace GPSmeterPE_WM.Tabs
         private void BTN_pause_Click(object sender, EventArgs e)
         {
             Pause = !Pause; // toggelt pause
+            if (Pause) MeasurementsManager.PauseOTM();
+            else MeasurementsManager.ResumeOTM();
         }
 
         // Reset

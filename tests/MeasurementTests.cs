@@ -1,0 +1,307 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using GeoFramework;
+using GPSmeter_core;
+using Xunit;
+
+namespace GPSmeter.Tests
+{
+    public class MeasurementTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "gpsmeter-measurements-" + Guid.NewGuid().ToString("N"));
+
+        public MeasurementTests()
+        {
+            TestSupport.Start();
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            // the receiver at rest again for the tests that follow
+            TestSupport.Feed(TestSupport.Fix(DateTime.UtcNow, 47.5, 8.25, 430, 0, 0, 1.0));
+            Directory.Delete(folder, true);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                Thread.Sleep(50);
+        }
+
+        private static string Written(string file)
+        {
+            try
+            {
+                return File.ReadAllText(file);
+            }
+            catch (IOException)
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Imports a file and waits until it is done.
+        /// </summary>
+        private static void Import(string file, bool gpx)
+        {
+            ManualResetEvent done = new ManualResetEvent(false);
+            ImportManager.d_importDoneGPX doneGPX = delegate { done.Set(); };
+            ImportManager.d_importDoneKML doneKML = delegate { done.Set(); };
+            ImportManager.ImportDoneGPX += doneGPX;
+            ImportManager.ImportDoneKML += doneKML;
+            if (gpx)
+                ImportManager.parseGPX(file);
+            else
+                ImportManager.parseKML(file);
+            Assert.True(done.WaitOne(10000));
+            ImportManager.ImportDoneGPX -= doneGPX;
+            ImportManager.ImportDoneKML -= doneKML;
+        }
+
+        private static Measurement Walk()
+        {
+            Measurement measurement = new Measurement("Walk; 'the river'", "first line\r\nsecond; line");
+            DateTime utc = new DateTime(2026, 6, 1, 10, 0, 0, DateTimeKind.Utc);
+            double[,] track = { { 47.5, 8.25, 430 }, { 47.5003, 8.2504, 432.5 }, { 47.5007, 8.2506, 431 }, { 47.5012, 8.2511, 436 } };
+            for (int i = 0; i < track.GetLength(0); i++)
+                measurement.Add(new MeasurementPoint(new Position3D(new Latitude(track[i, 0]), new Longitude(track[i, 1]), new Distance(track[i, 2], DistanceUnit.Meters)), utc.AddSeconds(30 * i)));
+            measurement.MeteringTime = TimeSpan.FromSeconds(95.5);
+            measurement.NoMoveTime = TimeSpan.FromSeconds(5);
+            measurement.Status = Measurement.MeasurementStatus.Stopped;
+            return measurement;
+        }
+
+        private static void AssertSamePoints(Measurement expected, Measurement actual, bool withTime)
+        {
+            Assert.Equal(expected.Count, actual.Count);
+            for (int i = 0; i < expected.Count; i++)
+            {
+                Assert.Equal(expected.Get(i).Latitude.DecimalDegrees, actual.Get(i).Latitude.DecimalDegrees, 9);
+                Assert.Equal(expected.Get(i).Longitude.DecimalDegrees, actual.Get(i).Longitude.DecimalDegrees, 9);
+                Assert.Equal(expected.Get(i).Altitude.ToMeters().Value, actual.Get(i).Altitude.ToMeters().Value, 6);
+                if (withTime)
+                    Assert.Equal(expected.Get(i).Timestamp, actual.Get(i).Timestamp);
+            }
+        }
+
+        [Fact]
+        public void PausedOneTimeMeasurementRecordsNoPoints()
+        {
+            DateTime utc = new DateTime(2026, 6, 1, 12, 0, 0, DateTimeKind.Utc);
+            MeasurementsManager.ResetOTM();
+            Measurement otm = MeasurementsManager.OneTimeMeasurement;
+            TestSupport.Feed(TestSupport.Fix(utc, 47.5, 8.25, 430, 10, 90, 1.0));
+            Stopwatch watch = Stopwatch.StartNew();
+            MeasurementsManager.StartOTM();
+            WaitFor(() => otm.Count > 0);
+
+            MeasurementsManager.PauseOTM();
+            Assert.Equal(Measurement.MeasurementStatus.Paused, otm.Status);
+            for (int second = 1; second <= 2; second++)
+            {
+                TestSupport.Feed(TestSupport.Fix(utc.AddSeconds(second), 47.5, 8.25 + second * 0.0000686, 430, 10, 90, 1.0));
+                Thread.Sleep(1000);
+            }
+            TestSupport.Feed(TestSupport.Fix(utc.AddSeconds(3), 47.5, 8.25 + 3 * 0.0000686, 430, 10, 90, 1.0));
+            int paused = otm.Count;
+            MeasurementsManager.ResumeOTM();
+            WaitFor(() => otm.Count > paused);
+            MeasurementsManager.StopOTM();
+            WaitFor(() => otm.Status == Measurement.MeasurementStatus.Stopped);
+
+            Assert.Equal(Measurement.MeasurementStatus.Stopped, otm.Status);
+            Assert.True(otm.Count > paused);
+            for (int i = 0; i < otm.Count; i++)
+                Assert.True(otm.Get(i).Timestamp == utc || otm.Get(i).Timestamp == utc.AddSeconds(3), otm.Get(i).Timestamp.ToString("o"));
+            Assert.True(otm.MeteringTime < watch.Elapsed - TimeSpan.FromSeconds(1.5), otm.MeteringTime + " of " + watch.Elapsed);
+            MeasurementsManager.ResetOTM();
+        }
+
+        [Fact]
+        public void MeasurementSavedAndLoadedBack()
+        {
+            Measurement walk = Walk();
+            string file = Path.Combine(folder, "walk.msr");
+            walk.Save(file, true, false, false);
+
+            Measurement loaded = new Measurement();
+            loaded.Load(file);
+            WaitFor(() => loaded.Status == Measurement.MeasurementStatus.Unloaded);
+            Assert.Equal(Measurement.MeasurementStatus.Unloaded, loaded.Status);
+            Assert.Equal(0, loaded.Count);
+            Assert.Equal(walk.Name, loaded.Name);
+            Assert.Equal(walk.Description, loaded.Description);
+            Assert.Equal(walk.Created, loaded.Created);
+            Assert.Equal(walk.MeteringTime, loaded.MeteringTime);
+            Assert.Equal(walk.NoMoveTime, loaded.NoMoveTime);
+            Assert.Equal(walk.Distance3D.ToMeters().Value, loaded.Distance3D.ToMeters().Value, 9);
+            Assert.Equal(walk.Distance2D.ToMeters().Value, loaded.Distance2D.ToMeters().Value, 9);
+            Assert.Equal(4, loaded.MPStatusCounter);
+
+            loaded.LoadFull();
+            WaitFor(() => loaded.Status == Measurement.MeasurementStatus.Stopped);
+            Assert.Equal(Measurement.MeasurementStatus.Stopped, loaded.Status);
+            AssertSamePoints(walk, loaded, true);
+            Assert.Equal(walk.Distance3D.ToMeters().Value, loaded.Distance3D.ToMeters().Value, 9);
+            Assert.Equal(walk.MaximumSpeed.ToMetersPerSecond().Value, loaded.MaximumSpeed.ToMetersPerSecond().Value, 9);
+            Assert.Equal(436, loaded.MaximumAltitude.ToMeters().Value, 9);
+            Assert.Equal(430, loaded.MinimumAltitude.ToMeters().Value, 9);
+            Assert.Equal(walk.MeteringTime, loaded.MeteringTime);
+        }
+
+        [Fact]
+        public void StoppingUnloadedCurrentMeasurementKeepsItsPoints()
+        {
+            string file = Path.Combine(folder, "walk.msr");
+            Walk().Save(file, true, false, false);
+            Measurement unloaded = new Measurement();
+            unloaded.Load(file);
+            WaitFor(() => unloaded.Status == Measurement.MeasurementStatus.Unloaded);
+            int current = MeasurementsManager.CurrentMeasurementID;
+            MeasurementsManager.Add(unloaded);
+
+            // as on closing the program
+            MeasurementsManager.StopCurrent();
+            Assert.Equal(Measurement.MeasurementStatus.Unloaded, unloaded.Status);
+            Measurement loaded = new Measurement();
+            loaded.Load(file);
+            WaitFor(() => loaded.Status == Measurement.MeasurementStatus.Unloaded);
+            Assert.Equal(4, loaded.MPStatusCounter);
+
+            MeasurementsManager.RemoveAt(0);
+            MeasurementsManager.CurrentMeasurementID = current;
+        }
+
+        [Fact]
+        public void SavingAllDuringRecordingKeepsTheRecording()
+        {
+            DateTime utc = new DateTime(2026, 6, 1, 14, 0, 0, DateTimeKind.Utc);
+            Measurement measurement = new Measurement(false);
+            TestSupport.Feed(TestSupport.Fix(utc, 47.5, 8.25, 430, 10, 90, 1.0));
+            measurement.Start();
+            WaitFor(() => measurement.Count > 0);
+
+            // as MeasurementsManager.SaveMeasurements does after an import
+            measurement.Save(Path.Combine(folder, "running.msr"), true, true, false);
+            Assert.Equal(Measurement.MeasurementStatus.Running, measurement.Status);
+            int saved = measurement.Count;
+            Assert.True(saved > 0);
+            TestSupport.Feed(TestSupport.Fix(utc.AddSeconds(1), 47.5, 8.25 + 0.0000686, 430, 10, 90, 1.0));
+            WaitFor(() => measurement.Count > saved);
+            measurement.Stop(false);
+
+            Assert.True(measurement.Count > saved);
+        }
+
+        [Fact]
+        public void ExportedMeasurementIsReadBackByImport()
+        {
+            Measurement walk = Walk();
+            string kml = Path.Combine(folder, "walk.kml"), gpx = Path.Combine(folder, "walk.gpx"), csv = Path.Combine(folder, "walk.csv");
+            walk.ExportTo(kml, Measurement.Exporters.KML);
+            WaitFor(() => Written(kml).Contains("</kml>"));
+            walk.ExportTo(gpx, Measurement.Exporters.GPX);
+            WaitFor(() => Written(gpx).Contains("</gpx>"));
+            walk.ExportTo(csv, Measurement.Exporters.CSV);
+            WaitFor(() => Written(csv).Contains(walk.Last.ToStringCSV()));
+            WaitFor(() => walk.Status == Measurement.MeasurementStatus.Stopped);
+
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal("\"" + walk.Name.Replace("\"", "'") + "\"", lines[0]);
+            Assert.Equal(walk.Last.ToStringCSV(), lines[lines.Length - 1]);
+            Assert.Equal(4, File.ReadAllText(kml).Split(new string[] { "<coordinates>" }, StringSplitOptions.None)[1].Split('<')[0].Trim().Split(' ').Length);
+
+            int count = MeasurementsManager.Count, current = MeasurementsManager.CurrentMeasurementID;
+            try
+            {
+                Import(gpx, true);
+                Assert.Equal(count + 1, MeasurementsManager.Count);
+                Measurement fromGpx = MeasurementsManager.CurrentMeasurement;
+                Assert.Equal(walk.Name, fromGpx.Name);
+                Assert.Equal(walk.Description, fromGpx.Description);
+                Assert.Equal(Measurement.MeasurementStatus.Stopped, fromGpx.Status);
+                AssertSamePoints(walk, fromGpx, true);
+                Assert.Equal(walk.Distance3D.ToMeters().Value, fromGpx.Distance3D.ToMeters().Value, 4);
+                Assert.Equal(TimeSpan.FromSeconds(90), fromGpx.MeteringTime);
+
+                Import(kml, false);
+                Assert.Equal(count + 2, MeasurementsManager.Count);
+                Measurement fromKml = MeasurementsManager.CurrentMeasurement;
+                AssertSamePoints(walk, fromKml, false);
+                Assert.Equal(walk.Distance3D.ToMeters().Value, fromKml.Distance3D.ToMeters().Value, 4);
+            }
+            finally
+            {
+                while (MeasurementsManager.Count > count)
+                    MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+            }
+        }
+
+        [Fact]
+        public void CompactFilesOfOtherToolsAreImportedWhole()
+        {
+            string gpx = Path.Combine(folder, "compact.gpx"), kml = Path.Combine(folder, "compact.kml");
+            File.WriteAllText(gpx, "<?xml version=\"1.0\"?><gpx version=\"1.1\" creator=\"other\" xmlns=\"http://www.topografix.com/GPX/1/1\">" +
+                "<wpt lat=\"47.1\" lon=\"8.1\"><name>Hut</name></wpt><wpt lat=\"47.2\" lon=\"8.2\"><name>Lake</name></wpt>" +
+                "<trk><name>Ridge</name><trkseg><trkpt lat=\"47.5\" lon=\"8.25\"><ele>430.5</ele><time>2026-06-01T10:00:00Z</time></trkpt>" +
+                "<trkpt lat=\"47.501\" lon=\"8.251\"><ele>440</ele><time>2026-06-01T10:01:00Z</time></trkpt></trkseg></trk></gpx>");
+            File.WriteAllText(kml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://earth.google.com/kml/2.1\"><Document>" +
+                "<Placemark><name>Bridge</name><description>Old bridge</description><Point><coordinates>8.3,47.3,410</coordinates></Point></Placemark>" +
+                "<Placemark><name>Tower</name><description>View</description><Point><coordinates>8.4,47.4,420</coordinates></Point></Placemark></Document></kml>");
+
+            int measurements = MeasurementsManager.Count, current = MeasurementsManager.CurrentMeasurementID;
+            int waypoints = WaypointsManager.Count, currentWaypoint = WaypointsManager.CurrentWaypointID;
+            try
+            {
+                Import(gpx, true);
+                Import(kml, false);
+
+                Assert.Equal(measurements + 1, MeasurementsManager.Count);
+                Measurement ridge = MeasurementsManager.CurrentMeasurement;
+                Assert.Equal("Ridge", ridge.Name);
+                Assert.Equal(2, ridge.Count);
+                Assert.Equal(430.5, ridge.First.Altitude.ToMeters().Value, 6);
+                Assert.Equal(440, ridge.Last.Altitude.ToMeters().Value, 6);
+                Assert.Equal(waypoints + 4, WaypointsManager.Count);
+                Assert.Equal("Tower", WaypointsManager.Get(0).Name);
+                Assert.Equal("View", WaypointsManager.Get(0).Description);
+                Assert.Equal("Bridge", WaypointsManager.Get(1).Name);
+                Assert.Equal("Old bridge", WaypointsManager.Get(1).Description);
+                Assert.Equal(410, WaypointsManager.Get(1).Altitude.ToMeters().Value, 6);
+                Assert.Equal("Lake", WaypointsManager.Get(2).Name);
+                Assert.Equal("Hut", WaypointsManager.Get(3).Name);
+            }
+            finally
+            {
+                while (MeasurementsManager.Count > measurements)
+                    MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+                while (WaypointsManager.Count > waypoints)
+                    WaypointsManager.RemoveAt(0);
+                WaypointsManager.CurrentWaypointID = currentWaypoint;
+            }
+        }
+
+        [Fact]
+        public void DamagedMeasurementFileIsSetAside()
+        {
+            string foreign = Path.Combine(folder, "foreign.msr"), empty = Path.Combine(folder, "empty.msr");
+            File.WriteAllText(foreign, "'WAYPOINT'\r\n'name';'x'\r\n", System.Text.Encoding.Unicode);
+            File.WriteAllText(empty, "", System.Text.Encoding.Unicode);
+
+            new Measurement().Load(foreign);
+            new Measurement().Load(empty);
+            WaitFor(() => File.Exists(foreign + ".INVALID") && File.Exists(empty + ".INVALID"));
+
+            Assert.True(File.Exists(foreign + ".INVALID"));
+            Assert.False(File.Exists(foreign));
+            Assert.True(File.Exists(empty + ".INVALID"));
+            Assert.False(File.Exists(empty));
+        }
+    }
+}
