@@ -15,7 +15,7 @@ namespace InTheHand.WindowsMobile.PocketOutlook
     ///   Outbox/       one text file per sent message (created when needed)
     /// A missing file means no contacts / no accounts. Blank lines are skipped.
     /// </summary>
-    internal static class OutlookStore
+    public static class OutlookStore
     {
         internal static string Folder
         {
@@ -50,7 +50,7 @@ namespace InTheHand.WindowsMobile.PocketOutlook
         /// The file is named by time and kind, e.g. "20240131-142501-123-mail.txt".
         /// </summary>
         /// <returns>The path of the file.</returns>
-        internal static string WriteToOutbox(string kind, string header, string body)
+        public static string WriteToOutbox(string kind, string header, string body)
         {
             string folder = Path.Combine(Folder, "Outbox");
             Directory.CreateDirectory(folder);

@@ -1,10 +1,7 @@
 // Stands in for OpenNETCF.Phone.Sms (Sms, SmsMode, SmsAddress) of the OpenNETCF Smart Device
 // Framework. There is no phone here: a sent SMS is written as a text file into the outbox of
-// the plain-file Outlook store (see SmsOutbox below).
+// the plain-file Outlook store of the InTheHand stand-in.
 using System;
-using System.Globalization;
-using System.IO;
-using System.Text;
 
 namespace OpenNETCF.Phone.Sms
 {
@@ -62,50 +59,12 @@ namespace OpenNETCF.Phone.Sms
             {
                 throw new ArgumentException("No phone number.", "destination");
             }
-            SmsOutbox.Write("To: " + destination.Address, text);
+            InTheHand.WindowsMobile.PocketOutlook.OutlookStore.WriteToOutbox("sms", "To: " + destination.Address, text);
         }
 
         public void Dispose()
         {
             this.disposed = true;
-        }
-    }
-
-    /// <summary>
-    /// The SMS outbox: the folder Outlook/Outbox in the program's folder, one text file per
-    /// message, named by time and kind ("...-sms.txt"). Same folder and format as the
-    /// e-mail outbox of the InTheHand stand-in (its OutlookStore).
-    /// </summary>
-    internal static class SmsOutbox
-    {
-        internal static string Write(string header, string body)
-        {
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Outlook", "Outbox");
-            Directory.CreateDirectory(folder);
-
-            string nl = Environment.NewLine;
-            string text = header + nl + nl + (body ?? "").Replace("\r\n", "\n").Replace("\n", nl) + nl;
-
-            string stamp = DateTime.Now.ToString("yyyyMMdd-HHmmss-fff", CultureInfo.InvariantCulture);
-            for (int n = 1; ; n++)
-            {
-                string path = Path.Combine(folder, stamp + (n > 1 ? "-" + n : "") + "-sms.txt");
-                FileStream fs;
-                try
-                {
-                    fs = new FileStream(path, FileMode.CreateNew, FileAccess.Write);
-                }
-                catch (IOException) when (File.Exists(path))
-                {
-                    // Name taken (two messages in the same millisecond): try the next one.
-                    continue;
-                }
-                using (StreamWriter writer = new StreamWriter(fs, new UTF8Encoding(false)))
-                {
-                    writer.Write(text);
-                }
-                return path;
-            }
         }
     }
 }
