@@ -68,11 +68,7 @@ namespace GPSmeter.Tests
             ConfigManager.CoordinateSystem = ConfigManager.CoordinateSystems.UTM;
             ConfigManager.GPS_COM = "/tmp/gps0";
             ConfigManager.SaveConfigData();
-            ConfigManager.limits_topspeed = 0;
-            ConfigManager.limits_topspeed_activated = false;
-            ConfigManager.trackgraphic_trackcolor = Color.Black;
-            ConfigManager.CoordinateSystem = ConfigManager.CoordinateSystems.DegreeMinuteSecond;
-            ConfigManager.GPS_COM = "COM4:";
+            SetDefaults();
 
             ConfigManager.LoadConfigData();
             File.Delete(ConfigFile);
@@ -82,6 +78,11 @@ namespace GPSmeter.Tests
             Assert.Equal(Color.Red.ToArgb(), ConfigManager.trackgraphic_trackcolor.ToArgb());
             Assert.Equal(ConfigManager.CoordinateSystems.UTM, ConfigManager.CoordinateSystem);
             Assert.Equal("/tmp/gps0", ConfigManager.GPS_COM);
+            SetDefaults();
+        }
+
+        private static void SetDefaults()
+        {
             ConfigManager.limits_topspeed = 0;
             ConfigManager.limits_topspeed_activated = false;
             ConfigManager.trackgraphic_trackcolor = Color.Black;
