@@ -7,6 +7,7 @@ using MASPware;
 using System.IO;
 using GeoFramework;
 using System.Threading;
+using System.Runtime.CompilerServices;
 
 namespace GPSmeter_core
 {
@@ -29,6 +30,7 @@ namespace GPSmeter_core
 			Reset();
 		}
 
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void Reset()
 		{
 			if (myImage != null)
@@ -92,6 +94,7 @@ namespace GPSmeter_core
 		public Image Image
 		{
 			get { return myImage; }
+			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
 				Reset();
@@ -300,6 +303,7 @@ namespace GPSmeter_core
 		/// <param name="pBR"></param>
 		/// <param name="bg"></param>
 		/// <returns></returns>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public Image GetSkaledSubimage(int width, int height, Position pTL, Position pBR, Color bg)
 		{
 			try
@@ -435,6 +439,7 @@ namespace GPSmeter_core
 
 			loadFilename = filename;
 			myFilename = filename;
+			IsLoading = true;
 
 			loadingThread = new Thread(LoadingRunner);
 			loadingThread.IsBackground = true;

@@ -486,6 +486,7 @@ namespace GPSmeter_core.Controls
 		{
 			try
 			{
+				lock(layersLock)
 				if(layer!=null && g!=null)
 				{
 					g.DrawImage(layer,new Rectangle(0,0,Width,Height),(myWidth-Width)/2-shifter.X,(myHeight-Height)/2-shifter.Y,Width,Height,GraphicsUnit.Pixel,attr);
@@ -501,6 +502,7 @@ namespace GPSmeter_core.Controls
 			if(CustomOI != null)
 				CustomOI.Reset();
 			CustomOI=ovl;
+			check=true;
 			RedrawLayers();
 		}
 		public void HideOverlayImage()
@@ -761,9 +763,11 @@ namespace GPSmeter_core.Controls
 		#region Images...
 		private bool redrawingLayers=false;
 		private Image staticLayers=null;
+		private object layersLock=new object();
 
 		private void RedrawLayers()
 		{
+			lock(layersLock)
 			if(!redrawingLayers)
 			{
 				redrawingLayers=true;
@@ -827,7 +831,10 @@ namespace GPSmeter_core.Controls
 					Paused=true;
 					MessageBox.Show(ConfigManager.myLanguageManager.Translate("Please recheck your memory state!"),ConfigManager.myLanguageManager.Translate("Error!"),MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
 				}
-				redrawingLayers=false;
+				finally
+				{
+					redrawingLayers=false;
+				}
 			}
 		}
 		#endregion
@@ -853,6 +860,8 @@ namespace GPSmeter_core.Controls
 		}
 		private void TrackGraphic_CTRL_MouseMove(object sender, MouseEventArgs e)
 		{
+			if(e.Button==MouseButtons.None)
+				return;
 			moverPoint=new Point(e.X,e.Y);
 			if(CurrentMode==WorkingModes.Move && Mode==Modes.custom)
 			{
