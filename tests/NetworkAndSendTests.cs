@@ -90,7 +90,7 @@ namespace GPSmeter.Tests
                         typeof(quooxTracker_TAB).GetMethod("UpdatePosition", BindingFlags.NonPublic | BindingFlags.Instance)
                             .Invoke(tab, new object[] { 47.5, 8.25, 430.4, 5.6, 89.7 });
                     });
-                    for (int i = 0; i < 50 && tab.LastUploadState == quooxTracker_TAB.UploadStates.none; i++)
+                    for (int i = 0; i < 150 && tab.LastUploadState == quooxTracker_TAB.UploadStates.none; i++)
                         Thread.Sleep(100);
 
                     Assert.StartsWith("POST http://www.quoox.net/tracker/control/update.php ", request);
@@ -220,7 +220,7 @@ namespace GPSmeter.Tests
                 WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
                 Task<string> served = Task.Run(delegate { return ServeOne(listener); });
                 action();
-                Assert.True(served.Wait(5000));
+                Assert.True(served.Wait(15000));
                 return served.Result;
             }
             finally

@@ -180,7 +180,9 @@ namespace GPSmeter.Tests
             int current = WaypointsManager.CurrentWaypointID;
             ConfigManager.LenghtUnit = ConfigManager.LenghtUnits.metric;
             GPSinterface.Init();
-            TestSupport.Feed(TestSupport.Fix(DateTime.UtcNow, 0, 0, 100, 20, 90, 1.0));
+            // three seconds fill the speed average of GPSinterface
+            for (int second = 0; second < 3; second++)
+                TestSupport.Feed(TestSupport.Fix(DateTime.UtcNow, 0, 0, 100, 20, 90, 1.0));
             WaypointsManager.Add(NewWaypoint("East", 0, 1));
             WaypointsManager.CurrentWaypointID = 0;
 

@@ -1037,7 +1037,7 @@ namespace GPSmeter_core
             // Unload, but never a measurement still recording
             if (!autoSaving && unloadAfterSave && oldStatus != MeasurementStatus.Running && oldStatus != MeasurementStatus.Paused)
             {
-                myPoints.Clear();
+                if (myPoints != null) myPoints.Clear(); // a save running beside this one may have unloaded it already
                 myPoints = null;
                 myStatus = MeasurementStatus.Unloaded;
             }
