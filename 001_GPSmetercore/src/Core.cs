@@ -73,7 +73,7 @@ namespace GPSmeter_core
         /// </summary>
         public static double parseDoubleValue(string s)
         {
-            return double.Parse(s.Trim(), CultureInfo.InvariantCulture);
+            return PrepareDoubleFromLoad(s);
         }
         /// <summary>
         /// Gets the decimal separator of the current culture.
