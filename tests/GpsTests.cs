@@ -40,6 +40,35 @@ namespace GPSmeter.Tests
         }
 
         [Fact]
+        public void StoppedReceiverHasNoFix()
+        {
+            int lost = 0;
+            GPSinterface.Interpreter.FixLost += delegate { lost++; };
+            TestSupport.Feed(TestSupport.Fix(DateTime.UtcNow, 47.5, 8.25, 430, 10, 90, 1.0));
+            Assert.True(GPSinterface.IsMoving);
+
+            GPSinterface.Interpreter.Stop();
+            Assert.False(GPSinterface.GotFix2D);
+            Assert.False(GPSinterface.IsMoving);
+            Assert.Equal(1, lost);
+        }
+
+        [Fact]
+        public void ConnectingAfterTheDemoStopIsRefused()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, TestSupport.Fix(DateTime.UtcNow, 47.5, 8.25, 430, 10, 90, 1.0));
+            ManualResetEvent connected = new ManualResetEvent(false);
+            GPSinterface.Interpreter.Connected += delegate { connected.Set(); };
+            ConfigManager.schon_gemessen = true;
+            GPSinterface.Connect(file);
+            ConfigManager.schon_gemessen = false;
+
+            Assert.False(connected.WaitOne(1000));
+            File.Delete(file);
+        }
+
+        [Fact]
         public void TwoDimensionalFixHasNoAltitude()
         {
             TestSupport.Feed(TestSupport.Sentence("GPGSA,A,2,01,02,03,,,,,,,,,,2.0,1.0,1.7"),

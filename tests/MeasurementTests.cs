@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using GeoFramework;
 using GPSmeter_core;
+using GPSmeterPE_WM.Tabs;
 using Xunit;
 
 namespace GPSmeter.Tests
@@ -173,6 +176,52 @@ namespace GPSmeter.Tests
             Assert.Equal(4, loaded.MPStatusCounter);
 
             MeasurementsManager.RemoveAt(0);
+            MeasurementsManager.CurrentMeasurementID = current;
+        }
+
+        [Fact]
+        public void ClosingKeepsTheFileOfAStoppedCurrentMeasurement()
+        {
+            Measurement track = new Measurement("Track", "");
+            DateTime utc = new DateTime(2026, 6, 1, 16, 0, 0, DateTimeKind.Utc);
+            for (int i = 0; i < 3000; i++)
+                track.AddNoRecalculate(new MeasurementPoint(new Position3D(new Latitude(47.5 + i * 0.0001), new Longitude(8.25), new Distance(430, DistanceUnit.Meters)), utc.AddSeconds(i)));
+            track.Status = Measurement.MeasurementStatus.Stopped;
+            int current = MeasurementsManager.CurrentMeasurementID;
+            MeasurementsManager.Add(track);
+            try
+            {
+                // as on closing the program
+                MeasurementsManager.StopCurrent();
+                MeasurementsManager.SaveMeasurements();
+                WaitFor(() => track.Status == Measurement.MeasurementStatus.Unloaded);
+
+                Measurement loaded = new Measurement();
+                loaded.Load(track.DBFilename);
+                WaitFor(() => loaded.Status == Measurement.MeasurementStatus.Unloaded);
+                Assert.Equal(3000, loaded.MPStatusCounter);
+            }
+            finally
+            {
+                MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+            }
+        }
+
+        [Fact]
+        public void PointsTabShowsAShortMeasurementOnOnePage()
+        {
+            int current = MeasurementsManager.CurrentMeasurementID;
+            MeasurementsManager.Add(Walk());
+            using (MEdit_TAB tab = new MEdit_TAB())
+            {
+                typeof(MEdit_TAB).GetMethod("UpdateGrid", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, null);
+                Assert.Equal("1 - 4 [4]", ((Label)typeof(MEdit_TAB).GetField("LBL_info", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).Text);
+
+                // no measurement selected: the paging buttons do nothing
+                MeasurementsManager.RemoveAt(0);
+                typeof(MEdit_TAB).GetMethod("BTN_right_slow_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, new object[] { null, EventArgs.Empty });
+            }
             MeasurementsManager.CurrentMeasurementID = current;
         }
 

@@ -37,6 +37,7 @@ namespace GPSmeter_core
         /// </summary>
         public static void Connect(string port)
         {
+            if (ConfigManager.schon_gemessen) return; // the demo has stopped the GPS for good
             Thread opener = new Thread(delegate()
             {
                 try

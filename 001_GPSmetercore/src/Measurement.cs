@@ -957,9 +957,11 @@ namespace GPSmeter_core
             Save(DBFilename, block, unload, false);
         }
 
-        // Save rows
+        // Save rows; a second save of this measurement waits for the first one
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public void Save(string filename, bool block, bool unload, bool autosave)
         {
+            if (mySaveThread != null) mySaveThread.Join();
             if ((Status != MeasurementStatus.Loading) &&
                 (Status != MeasurementStatus.Unloaded))
             {

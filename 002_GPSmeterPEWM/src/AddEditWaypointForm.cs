@@ -295,7 +295,7 @@ namespace GPSmeterPE_WM
             this.TB_description.Text = wyp.Description;
             this.coordsEnterControl1.Position = wyp.Position;
             this.coordsEnterControl1.Altitude = wyp.Altitude;
-            if (wyp.Image != null) this.pictureBox1.Image = wyp.Image;
+            if (wyp.Image != null) this.pictureBox1.Image = new Bitmap(wyp.Image); // a copy: Clear disposes the image shown
         }
 
         private GPSmeter_core.Waypoint Waypoint

@@ -397,7 +397,9 @@ namespace GPSmeterPE_WM
 
         private void MI_gps_connect_Click(object sender, EventArgs e)
         {
-            if (File.Exists(ConfigManager.GPS_COM))
+            if (ConfigManager.schon_gemessen)
+                ConfigManager.ShowUnregRestrictionMessageBox();
+            else if (File.Exists(ConfigManager.GPS_COM))
                 GPSinterface.Connect(ConfigManager.GPS_COM);
             else
                 MessageBox.Show(ConfigManager.GPS_COM, ConfigManager.myLanguageManager.Translate("Error!"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);

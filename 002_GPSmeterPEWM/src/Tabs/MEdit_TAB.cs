@@ -317,7 +317,7 @@ namespace GPSmeterPE_WM.Tabs
 					else
 						dt.Clear();
 					
-					int endIndex = startIndex + (int)(MeasurementsManager.CurrentMeasurement.Count * 0.1);
+					int endIndex = startIndex + Math.Max((int)(MeasurementsManager.CurrentMeasurement.Count * 0.1), 9); // at least ten points a page
 					
 					if (endIndex > MeasurementsManager.CurrentMeasurement.Count - 1)
 						endIndex = MeasurementsManager.CurrentMeasurement.Count - 1;
@@ -381,7 +381,9 @@ namespace GPSmeterPE_WM.Tabs
 		
 		private void BTN_left_slow_Click(object sender, EventArgs e)
 		{
-			startIndex -= (int)(MeasurementsManager.CurrentMeasurement.Count * 0.1);
+			if (MeasurementsManager.CurrentMeasurement == null)
+				return;
+			startIndex -= Math.Max((int)(MeasurementsManager.CurrentMeasurement.Count * 0.1), 1);
 			
 			if (startIndex < 0)
 				startIndex = 0;
@@ -391,7 +393,9 @@ namespace GPSmeterPE_WM.Tabs
 		
 		private void BTN_left_fast_Click(object sender, EventArgs e)
 		{
-			startIndex -= (int)(MeasurementsManager.CurrentMeasurement.Count * 0.25);
+			if (MeasurementsManager.CurrentMeasurement == null)
+				return;
+			startIndex -= Math.Max((int)(MeasurementsManager.CurrentMeasurement.Count * 0.25), 1);
 			
 			if (startIndex < 0)
 				startIndex = 0;
@@ -401,7 +405,9 @@ namespace GPSmeterPE_WM.Tabs
 		
 		private void BTN_right_fast_Click(object sender, EventArgs e)
 		{
-			startIndex += (int)(MeasurementsManager.CurrentMeasurement.Count * 0.25);
+			if (MeasurementsManager.CurrentMeasurement == null)
+				return;
+			startIndex += Math.Max((int)(MeasurementsManager.CurrentMeasurement.Count * 0.25), 1);
 			
 			if (startIndex > MeasurementsManager.CurrentMeasurement.Count - 1)
 				startIndex = MeasurementsManager.CurrentMeasurement.Count - 1;
@@ -411,7 +417,9 @@ namespace GPSmeterPE_WM.Tabs
 		
 		private void BTN_right_slow_Click(object sender, EventArgs e)
 		{
-			startIndex += (int)(MeasurementsManager.CurrentMeasurement.Count * 0.1);
+			if (MeasurementsManager.CurrentMeasurement == null)
+				return;
+			startIndex += Math.Max((int)(MeasurementsManager.CurrentMeasurement.Count * 0.1), 1);
 			
 			if (startIndex > MeasurementsManager.CurrentMeasurement.Count - 1)
 				startIndex = MeasurementsManager.CurrentMeasurement.Count - 1;

@@ -41,7 +41,7 @@ namespace GeoFramework.Gps
 
         // Closes the stream and ends the reader. Safe when not started, from any thread and from the
         // interpreter's own event handlers (the reader then ends after the current sentence).
-        public void Stop()
+        public virtual void Stop()
         {
             Thread running;
             Stream closing;

@@ -89,6 +89,13 @@ namespace GeoFramework.Gps.Nmea
 
         public SatelliteCollection Satellites { get; private set; }
 
+        // A stopped receiver has no fix: stopping clears it, raising FixLost as losing it does.
+        public override void Stop()
+        {
+            base.Stop();
+            SetFixMethod(FixMethod.None);
+        }
+
         // Checks the sentence (leading '$', checksum when present), raises SentenceReceived and reads
         // the sentence types this interpreter knows. Invalid sentences are ignored.
         public override void Parse(string sentence)
