@@ -212,13 +212,21 @@ namespace GPSmeter.Tests
         public void PointsTabShowsAShortMeasurementOnOnePage()
         {
             int current = MeasurementsManager.CurrentMeasurementID;
-            MeasurementsManager.Add(Walk());
+            Measurement longer = Walk();
+            for (int i = 0; i < 36; i++)
+                longer.Add(longer.Get(i));
+            MeasurementsManager.Add(longer);
             using (MEdit_TAB tab = new MEdit_TAB())
             {
+                // a page further on in a longer measurement is not carried over to the short one
+                typeof(MEdit_TAB).GetMethod("BTN_right_fast_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, new object[] { null, EventArgs.Empty });
+                ((System.Threading.Thread)typeof(MEdit_TAB).GetField("refillerThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).Join();
+                MeasurementsManager.Add(Walk());
                 typeof(MEdit_TAB).GetMethod("UpdateGrid", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, null);
                 Assert.Equal("1 - 4 [4]", ((Label)typeof(MEdit_TAB).GetField("LBL_info", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).Text);
 
                 // no measurement selected: the paging buttons do nothing
+                MeasurementsManager.RemoveAt(0);
                 MeasurementsManager.RemoveAt(0);
                 typeof(MEdit_TAB).GetMethod("BTN_right_slow_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, new object[] { null, EventArgs.Empty });
             }

@@ -317,6 +317,9 @@ namespace GPSmeterPE_WM.Tabs
 					else
 						dt.Clear();
 					
+					if (startIndex > MeasurementsManager.CurrentMeasurement.Count - 1)
+						startIndex = 0; // the page of a longer measurement does not fit this one
+					
 					int endIndex = startIndex + Math.Max((int)(MeasurementsManager.CurrentMeasurement.Count * 0.1), 9); // at least ten points a page
 					
 					if (endIndex > MeasurementsManager.CurrentMeasurement.Count - 1)
