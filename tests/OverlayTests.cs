@@ -115,6 +115,37 @@ namespace GPSmeter.Tests
 
             Assert.NotEqual(0, OverlayCalibrator.Program.Main(new string[] { image, file, "Map", "0,0,47.3769,8.5417" }));
             Assert.False(File.Exists(file));
+            // two points on one image row give no latitudes
+            Assert.NotEqual(0, OverlayCalibrator.Program.Main(new string[] { image, file, "Map", "0,0,47.3769,8.5417", "40,0,47.3769,8.573" }));
+            Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void CornerPointsOnOneRowAndColumnCalibrate()
+        {
+            string file = Path.Combine(folder, "corners.ovl");
+            OverlayCalibrator.OverlayImage made = new OverlayCalibrator.OverlayImage();
+            made.Image = new Bitmap(400, 300);
+            made.CalibrationPoint_Add(new OverlayCalibrator.CalibrationPoint(new Point(0, 0), 47.3769, 8.5417));
+            made.CalibrationPoint_Add(new OverlayCalibrator.CalibrationPoint(new Point(400, 0), 47.3769, 8.573));
+            made.CalibrationPoint_Add(new OverlayCalibrator.CalibrationPoint(new Point(0, 300), 47.3557, 8.5417));
+            Assert.True(made.SaveToFile(file));
+
+            // loaded twice into the same calibrator: the second file replaces the first
+            OverlayCalibrator.OverlayImage calibrator = new OverlayCalibrator.OverlayImage();
+            Assert.True(calibrator.LoadFromFile(file));
+            Assert.True(calibrator.LoadFromFile(file));
+            Assert.Equal(3, calibrator.CalibrationPoint_Count);
+            GPSmeter_core.OverlayImage trackView = new GPSmeter_core.OverlayImage();
+            trackView.LoadFromFile(file);
+            WaitFor(() => !trackView.IsLoading);
+
+            Position middle = calibrator.CalculatePosition(new Point(200, 150));
+            Assert.Equal(47.3663, middle.Latitude.DecimalDegrees, 6);
+            Assert.Equal(8.55735, middle.Longitude.DecimalDegrees, 6);
+            middle = trackView.CalculatePosition(new Point(200, 150));
+            Assert.Equal(47.3663, middle.Latitude.DecimalDegrees, 5);
+            Assert.Equal(8.55735, middle.Longitude.DecimalDegrees, 6);
         }
 
         [Fact]

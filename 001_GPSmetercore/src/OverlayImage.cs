@@ -51,7 +51,7 @@ namespace GPSmeter_core
 		{
 			get
 			{
-				if (myImage != null && myPoints.Count > 1)
+				if (myImage != null && myPoints.Count > 1 && !double.IsNaN(latMin) && !double.IsNaN(lonMin))
 					return true;
 
 				return false;
@@ -163,7 +163,7 @@ namespace GPSmeter_core
 		/// </summary>
 		private void Recalculate()
 		{
-			if (this.CanCalculateCoordinates)
+			if (myImage != null && myPoints.Count > 1)
 			{
 				latMin = 0;
 				latMax = 0;
@@ -175,7 +175,9 @@ namespace GPSmeter_core
 				int deltaY;
 				int deltaX;
 
-				int count = 0;
+				// Само двойки точки, раздалечени по съответната ос.
+				int countLat = 0;
+				int countLon = 0;
 
 				for (int i = 0; i < (myPoints.Count - 1); i++)
 				{
@@ -184,25 +186,31 @@ namespace GPSmeter_core
 						deltaLat = Math.Abs(ConvertLatitude(new Latitude(myPoints[i].Latitude)) - ConvertLatitude(new Latitude(myPoints[j].Latitude)));
 						deltaY = Math.Abs(myPoints[i].ImagePoint.Y - myPoints[j].ImagePoint.Y);
 
-						latMin += (ConvertLatitude(new Latitude(myPoints[i].Latitude)) - deltaLat * (myImage.Height - myPoints[i].ImagePoint.Y) / deltaY);
-						latMax += (ConvertLatitude(new Latitude(myPoints[i].Latitude)) + deltaLat * myPoints[i].ImagePoint.Y / deltaY);
+						if (deltaY != 0)
+						{
+							latMin += (ConvertLatitude(new Latitude(myPoints[i].Latitude)) - deltaLat * (myImage.Height - myPoints[i].ImagePoint.Y) / deltaY);
+							latMax += (ConvertLatitude(new Latitude(myPoints[i].Latitude)) + deltaLat * myPoints[i].ImagePoint.Y / deltaY);
+							countLat++;
+						}
 
 						deltaLon = Math.Abs(myPoints[i].Longitude - myPoints[j].Longitude);
 						deltaX = Math.Abs(myPoints[i].ImagePoint.X - myPoints[j].ImagePoint.X);
 
-						lonMin += (myPoints[i].Longitude - deltaLon * myPoints[i].ImagePoint.X / deltaX);
-						lonMax += (myPoints[i].Longitude + deltaLon * (myImage.Width - myPoints[i].ImagePoint.X) / deltaX);
-
-						count++;
+						if (deltaX != 0)
+						{
+							lonMin += (myPoints[i].Longitude - deltaLon * myPoints[i].ImagePoint.X / deltaX);
+							lonMax += (myPoints[i].Longitude + deltaLon * (myImage.Width - myPoints[i].ImagePoint.X) / deltaX);
+							countLon++;
+						}
 					}
 				}
 
 				// Връщане на нормалните координати.
-				latMin = GeoFramework.Latitude.FromRadians(ReConvertLatitude(latMin / count)).DecimalDegrees;
-				latMax = GeoFramework.Latitude.FromRadians(ReConvertLatitude(latMax / count)).DecimalDegrees;
+				latMin = GeoFramework.Latitude.FromRadians(ReConvertLatitude(latMin / countLat)).DecimalDegrees;
+				latMax = GeoFramework.Latitude.FromRadians(ReConvertLatitude(latMax / countLat)).DecimalDegrees;
 
-				lonMin = lonMin / count;
-				lonMax = lonMax / count;
+				lonMin = lonMin / countLon;
+				lonMax = lonMax / countLon;
 
 				northwest = new Position(new Latitude(latMax), new Longitude(lonMin));
 				southeast = new Position(new Latitude(latMin), new Longitude(lonMax));
@@ -456,11 +464,12 @@ namespace GPSmeter_core
 
 			IsLoading = true;
 
+			XmlTextReader xmlReader = null;
 			try
 			{
 				CalibrationPoint cp = null;
 
-				XmlTextReader xmlReader = new XmlTextReader(loadFilename);
+				xmlReader = new XmlTextReader(loadFilename);
 				xmlReader.WhitespaceHandling = WhitespaceHandling.None;
 				xmlReader.XmlResolver = null;
 
@@ -553,6 +562,9 @@ namespace GPSmeter_core
 			}
 			catch (Exception)
 			{
+				if (xmlReader != null)
+					xmlReader.Close();
+
 				Reset();
 			}
 

@@ -47,7 +47,7 @@ namespace OverlayCalibrator
 		{
 			get
       {
-				if (myImage != null && myPoints.Count > 1) return true;
+				if (myImage != null && myPoints.Count > 1 && !double.IsNaN(latMin) && !double.IsNaN(lonMin)) return true;
 				else return false;
 			}
 		}
@@ -88,9 +88,9 @@ namespace OverlayCalibrator
     /// </summary>
     private void Recalculate()
     {
-      if (CanCalculateCoordinates)
+      if (myImage != null && myPoints.Count > 1)
       {
-				// Simple algorithm: average the border coordinates
+				// Simple algorithm: average the border coordinates of the point pairs apart in each direction
 				latMin = 0;
 				latMax = 0;
 				lonMin = 0;
@@ -98,7 +98,8 @@ namespace OverlayCalibrator
 				double latdif;
 				double londif;
 				int imagedif;
-				int divider = 0;
+				int latdivider = 0;
+				int londivider = 0;
 
 				for (int i=0;i<myPoints.Count-1;i++)
         {
@@ -108,23 +109,29 @@ namespace OverlayCalibrator
 						imagedif = myPoints[i].ImagePoint.Y-myPoints[j].ImagePoint.Y;
 						if (imagedif < 0) imagedif = myPoints[j].ImagePoint.Y-myPoints[i].ImagePoint.Y;
 
-						latMin += myPoints[i].Latitude-latdif*(myImage.Height-myPoints[i].ImagePoint.Y)/imagedif;
-						latMax += myPoints[i].Latitude+latdif*myPoints[i].ImagePoint.Y/imagedif;
+						if (imagedif != 0)
+						{
+							latMin += myPoints[i].Latitude-latdif*(myImage.Height-myPoints[i].ImagePoint.Y)/imagedif;
+							latMax += myPoints[i].Latitude+latdif*myPoints[i].ImagePoint.Y/imagedif;
+							latdivider++;
+						}
 						
 						londif = Math.Abs(myPoints[i].Longitude-myPoints[j].Longitude);
 						imagedif = myPoints[i].ImagePoint.X-myPoints[j].ImagePoint.X;
 						if (imagedif < 0) imagedif = myPoints[j].ImagePoint.X-myPoints[i].ImagePoint.X;
 
-						lonMin += myPoints[i].Longitude-londif*myPoints[i].ImagePoint.X/imagedif; 
-						lonMax += myPoints[i].Longitude+londif*(myImage.Width-myPoints[i].ImagePoint.X)/imagedif; 
-						
-						divider++;
+						if (imagedif != 0)
+						{
+							lonMin += myPoints[i].Longitude-londif*myPoints[i].ImagePoint.X/imagedif; 
+							lonMax += myPoints[i].Longitude+londif*(myImage.Width-myPoints[i].ImagePoint.X)/imagedif; 
+							londivider++;
+						}
 					}
 				}
-				latMin /= divider;
-				latMax /= divider;
-				lonMin /= divider;
-				lonMax /= divider;
+				latMin /= latdivider;
+				latMax /= latdivider;
+				lonMin /= londivider;
+				lonMax /= londivider;
 			}
 		}
 
@@ -298,11 +305,13 @@ namespace OverlayCalibrator
 		
 		public bool LoadFromFile(string filename)
 		{
+			Reset();
+			XmlTextReader xmlReader = null;
 			try
 			{
 				CalibrationPoint cp = null;
 			
-				XmlTextReader xmlReader = new XmlTextReader(filename);
+				xmlReader = new XmlTextReader(filename);
 				xmlReader.XmlResolver = null;
 				xmlReader.WhitespaceHandling = WhitespaceHandling.None;
 				while(xmlReader.Read())
@@ -372,6 +381,7 @@ namespace OverlayCalibrator
 			}
 			catch(Exception)
       {
+				if (xmlReader != null) xmlReader.Close();
 				return false;
 			}
 			return true;

@@ -27,6 +27,8 @@ namespace OverlayCalibrator
 						new Point(int.Parse(values[0], CultureInfo.InvariantCulture), int.Parse(values[1], CultureInfo.InvariantCulture)),
 						double.Parse(values[2], CultureInfo.InvariantCulture), double.Parse(values[3], CultureInfo.InvariantCulture)));
 				}
+				if (!overlay.CanCalculateCoordinates)
+					throw new ArgumentException("The calibration points must lie apart in both image directions.");
 				if (!overlay.SaveToFile(args[1]))
 					throw new ArgumentException("Cannot write " + args[1]);
 				Console.WriteLine("Top left:     " + Format(overlay.PositionTopLeft));
