@@ -81,6 +81,15 @@ namespace GPSmeter.Tests
         }
 
         [Fact]
+        public void BearingNorthAveragesAcrossZeroDegrees()
+        {
+            TestSupport.Feed(TestSupport.Fix(DateTime.UtcNow, 47.5, 8.25, 430, 10, 350, 1.0));
+            TestSupport.Feed(TestSupport.Fix(DateTime.UtcNow, 47.5, 8.25, 430, 10, 10, 1.0));
+
+            Assert.InRange(GPSinterface.CurrentBearing, 0, 10);
+        }
+
+        [Fact]
         public void SentenceWithWrongChecksumIsIgnored()
         {
             string rmc = TestSupport.Fix(DateTime.UtcNow, 47.5, 8.25, 430, 0, 0, 1.0)[2];

@@ -40,12 +40,15 @@ namespace GPSmeter_core
             if (ConfigManager.schon_gemessen) return; // the demo has stopped the GPS for good
             Thread opener = new Thread(delegate()
             {
+                FileStream stream = null;
                 try
                 {
-                    myinterpreter.Start(File.Open(port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                    stream = File.Open(port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                    myinterpreter.Start(stream);
                 }
                 catch (Exception)
                 {
+                    if (stream != null) stream.Close();
                     ConfigManager.PlaySound("FixLost");
                 }
             });
@@ -163,9 +166,19 @@ namespace GPSmeter_core
         {
             get
             {
-                double alt = lastAltitude[0].ToMeters().Value + lastAltitude[1].ToMeters().Value + lastAltitude[2].ToMeters().Value;
-
-                return new Distance(alt / 3, DistanceUnit.Meters);
+                double alt = 0;
+                int validones = 0;
+                for (int i = 0; i < lastAltitude.Length; i++)
+                {
+                    if (lastAltitudeTS[i] != DateTime.MinValue)
+                    {
+                        alt += lastAltitude[i].ToMeters().Value;
+                        validones++;
+                    }
+                }
+                if (validones != 0)
+                    return new Distance(alt / validones, DistanceUnit.Meters);
+                return Distance.Empty;
             }
         }
         private static DateTime AltitudeAveragedDT
@@ -176,7 +189,7 @@ namespace GPSmeter_core
             }
         }
         
-        private static double[] lastBearing = new double[3];
+        private static double[] lastBearing = new double[] { -1, -1, -1 };
         private static void myinterpreter_BearingReceived(object sender, AzimuthEventArgs e)
         {
             if (IsMoving &&
@@ -308,17 +321,20 @@ namespace GPSmeter_core
             get
             {
                 double validones = 0;
-                double sum = 0;
+                double sumsin = 0;
+                double sumcos = 0;
                 for (int i = 0; i < lastBearing.Length; i++)
                 {
                     if (lastBearing[i] != -1)
                     {
-                        sum += lastBearing[i];
+                        // averaged as directions, so that 350 and 10 give 0, not 180
+                        sumsin += Math.Sin(lastBearing[i] * Math.PI / 180);
+                        sumcos += Math.Cos(lastBearing[i] * Math.PI / 180);
                         validones++;
                     }
                 }
                 if (validones != 0)
-                    return sum / validones;
+                    return (Math.Atan2(sumsin, sumcos) * 180 / Math.PI + 360) % 360;
                 return -1;
             }
         }
