@@ -77,6 +77,33 @@ namespace GPSmeter.Tests
         }
 
         [Fact]
+        public void NetworkServerTellsWhenItsPortIsTaken()
+        {
+            bool enabled = ConfigManager.enablenetworkinterface;
+            ConfigManager.enablenetworkinterface = true;
+            TcpListener other = new TcpListener(IPAddress.Any, 1404);
+            other.Start();
+            NetworkManager.Start();
+            try
+            {
+                Thread.Sleep(1500);
+                Assert.False(NetworkManager.Listening);
+                other.Stop();
+                for (int i = 0; i < 30 && !NetworkManager.Listening; i++)
+                    Thread.Sleep(100);
+                Assert.True(NetworkManager.Listening);
+            }
+            finally
+            {
+                other.Stop();
+                NetworkManager.Stop();
+                for (int i = 0; i < 30 && NetworkManager.Listening; i++)
+                    Thread.Sleep(100);
+                ConfigManager.enablenetworkinterface = enabled;
+            }
+        }
+
+        [Fact]
         public void TrackerUploadPostsThePositionFields()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;

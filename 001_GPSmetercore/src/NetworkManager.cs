@@ -18,11 +18,18 @@ namespace GPSmeter_core
         private static int trafficOUT = 0;
         public static int TrafficOUT { get { return trafficOUT; } }
         public static int Traffic { get { return TrafficIn + TrafficOUT; } }
+        private static bool listening = false;
+        public static bool Listening { get { return listening; } }
         #endregion
         #region public static methods
         public static void Start()
         {
-            myClients = new List<TcpClient>();
+            lock (myClients)
+            {
+                for (int i = 0; i < myClients.Count; i++)
+                    myClients[i].Close();
+                myClients.Clear();
+            }
             if (runThread)
             {
                 try
@@ -45,12 +52,15 @@ namespace GPSmeter_core
 
         public static void Kick(int index)
         {
-            if (myClients.Count > 0)
+            lock (myClients)
             {
-                if ((index >= 0) && (index < myClients.Count))
+                if (myClients.Count > 0)
                 {
-                    myClients[index].Close();
-                    myClients.RemoveAt(index);
+                    if ((index >= 0) && (index < myClients.Count))
+                    {
+                        myClients[index].Close();
+                        myClients.RemoveAt(index);
+                    }
                 }
             }
         }
@@ -62,19 +72,22 @@ namespace GPSmeter_core
                 if (str.Length > 0)
                 {
                     str += "\r\n";
-                    for (int i = 0; i < myClients.Count; i++)
+                    lock (myClients)
                     {
-                        try
+                        for (int i = 0; i < myClients.Count; i++)
                         {
-                            byte[] data = Encoding.ASCII.GetBytes(str);
-                            myClients[i].GetStream().Write(data, 0, data.Length);
-                            trafficOUT += data.Length;
-                        }
-                        catch (Exception)
-                        {
-                            myClients[i].Client.Close();
-                            myClients.RemoveAt(i);
-                            i--;
+                            try
+                            {
+                                byte[] data = Encoding.ASCII.GetBytes(str);
+                                myClients[i].GetStream().Write(data, 0, data.Length);
+                                trafficOUT += data.Length;
+                            }
+                            catch (Exception)
+                            {
+                                myClients[i].Client.Close();
+                                myClients.RemoveAt(i);
+                                i--;
+                            }
                         }
                     }
                 }
@@ -117,25 +130,35 @@ namespace GPSmeter_core
                     myListener = new TcpListener(localAddr, port);
                     
                     myListener.Start();
+                    listening = true;
                     while ((runThread == true) && (ConfigManager.enablenetworkinterface))
                     {//loops until stopped or network interface disabled...            
                         if (myListener.Pending())
                         {//if someone is waiting..
                             TcpClient client = myListener.AcceptTcpClient();
                             if (myClients == null) myClients = new List<TcpClient>();
-                            myClients.Add(client);
+                            lock (myClients) myClients.Add(client);
                         }
                         Thread.Sleep(1000);
                     }
                     myListener.Stop();
+                    listening = false;
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {//port in use or network down: not listening, try again a second later
+                    if (myListener != null) myListener.Stop();
+                    listening = false;
+                    Thread.Sleep(1000);
+                }
             }
-            for (int i = 0; i < myClients.Count; i++)
+            lock (myClients)
             {
-                myClients[i].Close();
+                for (int i = 0; i < myClients.Count; i++)
+                {
+                    myClients[i].Close();
+                }
+                myClients.Clear();
             }
-            myClients.Clear();
         }
         #endregion
     }
