@@ -288,9 +288,10 @@ namespace GPSmeter_core
 		public static void SaveConfigData()
 		{
 			string cfgpath = Path.Combine(Core.Homepath, dbfile);
+			XmlTextWriter wr = null;
 			try
 			{
-				XmlTextWriter wr = new XmlTextWriter(cfgpath, Encoding.ASCII);
+				wr = new XmlTextWriter(cfgpath, Encoding.ASCII);
 
 				wr.WriteStartElement("MASPWARE_GPSmeter_PE_Config");
 
@@ -410,6 +411,8 @@ namespace GPSmeter_core
 			}
 			catch (Exception)
 			{
+				try { if (wr != null) wr.Close(); }
+				catch (Exception) { }
 			}
 		}
 		/// <summary>
@@ -419,12 +422,13 @@ namespace GPSmeter_core
 		{
 			string cfgpath = Path.Combine(Core.Homepath, dbfile);
 			ownername = Core.ReadOwnerinformation();
+			XmlTextReader reader = null;
 			try
 			{
 				if (File.Exists(cfgpath))
 				{
 					firststart = false;
-					XmlTextReader reader = new XmlTextReader(cfgpath);
+					reader = new XmlTextReader(cfgpath);
 					reader.XmlResolver = null;
 					string lastname = "-";
 					while (reader.Read())
@@ -635,6 +639,7 @@ namespace GPSmeter_core
 			}
 			catch (Exception)
 			{
+				if (reader != null) reader.Close();
 			}
 
 			myLanguageManager = new LanguageManager("EN", ConfigManager.lang);

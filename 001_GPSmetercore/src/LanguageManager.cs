@@ -96,6 +96,8 @@ namespace GPSmeter_core
                     try
                     {
                         parts = line.Split(splitter.ToCharArray());
+                        if (parts.Length < 5)
+                            throw new FormatException("A line needs five texts.");
 
                         langEN.Add(parts[0]);
                         langDE.Add(parts[1]);
