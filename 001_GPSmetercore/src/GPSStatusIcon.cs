@@ -32,40 +32,45 @@ namespace GPSmeter_core
             Image myImg = new Bitmap(this.Width, this.Height);
             Graphics myGfx = Graphics.FromImage(myImg);
             Image img;
+            System.IO.Stream imgstream;
 
 
             if ((GPSinterface.IsConnected == true) && (GPSinterface.GotFix2D == true))
             {
                 if (GPSinterface.CurrentHDOP > (GeoFramework.Gps.DilutionOfPrecision)GPSinterface.CurrentMaximumHDOP)
                 {
-                    img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_YELLOW_VGA.gif"));
+                    img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_YELLOW_VGA.gif"));
                     if (GPSinterface.CurrentVDOP > (GeoFramework.Gps.DilutionOfPrecision)GPSinterface.CurrentMaximumVDOP)
                     {
+                        img.Dispose();
+                        imgstream.Dispose();
                         if (satblink == false)
                         {
-                            img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_YELLOW_NOSAT_VGA.gif"));
+                            img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_YELLOW_NOSAT_VGA.gif"));
                             satblink = true;
                         }
                         else
                         {
-                            img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_YELLOW_REDSAT_VGA.gif"));
+                            img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_YELLOW_REDSAT_VGA.gif"));
                             satblink = false;
                         }
                     }
                 }
                 else
                 {
-                    img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_GREEN_VGA.gif"));
+                    img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_GREEN_VGA.gif"));
                     if (GPSinterface.CurrentVDOP > (GeoFramework.Gps.DilutionOfPrecision)GPSinterface.CurrentMaximumVDOP)
                     {
+                        img.Dispose();
+                        imgstream.Dispose();
                         if (satblink == false)
                         {
-                            img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_GREEN_NOSAT_VGA.gif"));
+                            img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_GREEN_NOSAT_VGA.gif"));
                             satblink = true;
                         }
                         else
                         {
-                            img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_GREEN_REDSAT_VGA.gif"));
+                            img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_GREEN_REDSAT_VGA.gif"));
                             satblink = false;
                         }
                     }
@@ -73,31 +78,33 @@ namespace GPSmeter_core
             }
             else
             {
-                img = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_RED_VGA.gif"));
+                img = new Bitmap(imgstream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GPSmeter_core._graphics.statusicon_RED_VGA.gif"));
             }
             myGfx.DrawImage(img, new Rectangle(0, 0, this.Width, this.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
-            myGfx.DrawRectangle(new Pen(BorderColor), 0, 0, this.Width - 1, this.Height - 1);
-            myGfx.DrawRectangle(new Pen(BorderColor), 0, 0, (int)(this.Width / 7.5), this.Height / 5);
+            img.Dispose();
+            imgstream.Dispose();
+            using (Pen pen = new Pen(BorderColor)) myGfx.DrawRectangle(pen, 0, 0, this.Width - 1, this.Height - 1);
+            using (Pen pen = new Pen(BorderColor)) myGfx.DrawRectangle(pen, 0, 0, (int)(this.Width / 7.5), this.Height / 5);
 
             if (GPSinterface.IsConnected)
             {
-                myGfx.FillRectangle(new SolidBrush(Color.FromArgb(0, 255, 0)), new Rectangle(1, 1, (int)(this.Width / 7.5) - 1, this.Height / 5 - 1));
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(0, 255, 0))) myGfx.FillRectangle(brush, new Rectangle(1, 1, (int)(this.Width / 7.5) - 1, this.Height / 5 - 1));
             }
             else
             {
-                myGfx.FillRectangle(new SolidBrush(Color.FromArgb(255, 0, 0)), new Rectangle(1, 1, (int)(this.Width / 7.5) - 1, this.Height / 5 - 1));
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(255, 0, 0))) myGfx.FillRectangle(brush, new Rectangle(1, 1, (int)(this.Width / 7.5) - 1, this.Height / 5 - 1));
             }
 
             Font font_small = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             if ((GPSinterface.IsConnected == true) && (GPSinterface.GotFix2D == true))
             {
                 SizeF szSatNo = myGfx.MeasureString(GPSinterface.FixedSatellites + "", font_small);
-                myGfx.DrawString(GPSinterface.FixedSatellites + "", font_small, new SolidBrush(this.ForeColor), (float)(this.Width - (int)(this.Width * 0.67 / 2) - (int)(szSatNo.Width / 2)), this.Height / 2 - szSatNo.Height / 2);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor)) myGfx.DrawString(GPSinterface.FixedSatellites + "", font_small, brush, (float)(this.Width - (int)(this.Width * 0.67 / 2) - (int)(szSatNo.Width / 2)), this.Height / 2 - szSatNo.Height / 2);
             }
             else
             {
                 SizeF szSatNo = myGfx.MeasureString("X", font_small);
-                myGfx.DrawString("X", font_small, new SolidBrush(this.ForeColor), (float)(this.Width - (int)(this.Width * 0.67 / 2) - (int)(szSatNo.Width / 2)), this.Height / 2 - szSatNo.Height / 2);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor)) myGfx.DrawString("X", font_small, brush, (float)(this.Width - (int)(this.Width * 0.67 / 2) - (int)(szSatNo.Width / 2)), this.Height / 2 - szSatNo.Height / 2);
             }
             font_small.Dispose();
 

@@ -229,6 +229,8 @@ namespace GPSmeter_core.Controls
 
 			if (showzoomed) //zoomed view
 			{
+				myfont.Dispose();
+				myfont_bold.Dispose();
 				myfont = new Font(FontFamily.GenericSansSerif, 12.0f, FontStyle.Regular);
 				myfont_bold = new Font(FontFamily.GenericSansSerif, 12.0f, FontStyle.Bold);
 				circleheight = (int)(Width*1.4);
@@ -258,6 +260,8 @@ namespace GPSmeter_core.Controls
 					g.DrawRectangle(new Pen(this.BorderColor), center.X-(int)(textsize.Width*1.2)/2, this.Height-(int)(textsize.Height*1.2), (int)(textsize.Width*1.2), (int)(textsize.Height*1.2));
 					g.DrawString(text, myfont_borderbold, new SolidBrush(Color.White), center.X-(int)(textsize.Width/2)+1, this.Height-(int)(textsize.Height*1.2)+1);
 					g.DrawString(text, myfont_borderbold, new SolidBrush(myfore), center.X-(int)(textsize.Width/2), this.Height-(int)(textsize.Height*1.2));
+					this.myfont.Dispose();
+					this.myfont_bold.Dispose();
 					this.myfont = new Font(FontFamily.GenericSansSerif, 9.0f, FontStyle.Regular);
 					this.myfont_bold = new Font(FontFamily.GenericSansSerif, 9.0f, FontStyle.Bold);
 				}
@@ -266,6 +270,7 @@ namespace GPSmeter_core.Controls
 					g.FillRectangle(new SolidBrush(this.BackColor), center.X-(int)(textsize.Width*1.2)/2, center.Y-(circleheight/2/2)-(int)(textsize.Height*1.2)/2, (int)(textsize.Width*1.2), (int)(textsize.Height*1.2));
 					g.DrawRectangle(new Pen(this.BorderColor), center.X-(int)(textsize.Width*1.2)/2, center.Y-(circleheight/2/2)-(int)(textsize.Height*1.2)/2, (int)(textsize.Width*1.2), (int)(textsize.Height*1.2));
 					g.DrawString(text, myfont_borderbold, new SolidBrush(myfore), center.X-(int)(textsize.Width/2), center.Y-(circleheight/2/2)-(int)(textsize.Height/2));
+					this.myfont.Dispose();
 					this.myfont = new Font(FontFamily.GenericSansSerif, 8.0f, FontStyle.Regular);
 					this.myfont_bold = new Font(FontFamily.GenericSansSerif, 8.0f, FontStyle.Bold);
 				}
@@ -425,7 +430,7 @@ namespace GPSmeter_core.Controls
 
 			#endregion
 			//waypoint/arrow
-			if (Arrow && showWaypoint && bearing>0 && bearing<=360)
+			if (Arrow && showWaypoint && bearing>=0 && bearing<=360)
 			{
 				Point[] arrowpoints = new Point[5+5+22];
 				arrowpoints[0] = CalculateEndpoint(bearing, 0.9);

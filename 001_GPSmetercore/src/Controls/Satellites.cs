@@ -215,10 +215,10 @@ namespace GPSmeter_core.Controls
                         SizeF ms = g.MeasureString(interpreter.Satellites[satt].PseudorandomNumber.ToString(), f);
                         while ((ms.Width > ew) || (ms.Height > eh))
                         {
-                            f = new Font(FontFamily.GenericMonospace, f.Size - 1, FontStyle.Regular);
+                            using (Font old = f) f = new Font(FontFamily.GenericMonospace, old.Size - 1, FontStyle.Regular);
                             ms = g.MeasureString(interpreter.Satellites[satt].PseudorandomNumber.ToString(), f);
                         }
-                        f = new Font(FontFamily.GenericMonospace, f.Size - 1, FontStyle.Regular);
+                        using (Font old = f) f = new Font(FontFamily.GenericMonospace, old.Size - 1, FontStyle.Regular);
 
                         double dur = (90 - interpreter.Satellites[satt].Elevation.DecimalDegrees) / 90;
                         Point p = CalculateEndpoint(interpreter.Satellites[satt].Azimuth.DecimalDegrees, dur, heading, clientrect);
@@ -268,12 +268,13 @@ namespace GPSmeter_core.Controls
                 SizeF ms = offg.MeasureString(msg, f);
                 while ((ms.Width > clientrect.Width) || (ms.Height > clientrect.Height))
                 {
-                    f = new Font(FontFamily.GenericMonospace, f.Size - 1, FontStyle.Regular);
+                    using (Font old = f) f = new Font(FontFamily.GenericMonospace, old.Size - 1, FontStyle.Regular);
                     ms = offg.MeasureString(msg, f);
                 }
-                f = new Font(FontFamily.GenericMonospace, f.Size - 1, FontStyle.Regular);
+                using (Font old = f) f = new Font(FontFamily.GenericMonospace, old.Size - 1, FontStyle.Regular);
 
                 offg.DrawString(msg, f, new SolidBrush(ForeColor), clientrect.X + (clientrect.Width / 2 - ms.Width / 2), clientrect.Y + (clientrect.Height / 2 - ms.Height / 2));
+                f.Dispose();
             }
         }
 
@@ -305,10 +306,11 @@ namespace GPSmeter_core.Controls
                     SizeF ms = offg.MeasureString(interpreter.Satellites[satt].PseudorandomNumber.ToString(), f);
                     while (ms.Width > swidth)
                     {
-                        f = new Font(FontFamily.GenericMonospace, f.Size - 1, FontStyle.Regular);
+                        using (Font old = f) f = new Font(FontFamily.GenericMonospace, old.Size - 1, FontStyle.Regular);
                         ms = offg.MeasureString(interpreter.Satellites[satt].PseudorandomNumber.ToString(), f);
                     }
                     if (f.Size < maxsize) maxsize = f.Size;
+                    f.Dispose();
                 }
                 Font f2 = new Font(FontFamily.GenericMonospace, maxsize - 1, FontStyle.Regular);
 
@@ -320,14 +322,15 @@ namespace GPSmeter_core.Controls
                     Color c = BackColor;
                     if (interpreter.Satellites[satt].IsFixed) c = Color.Green;
                     else if (interpreter.Satellites[satt].IsTracked) c = Color.LightGray;
-                    offg.FillRectangle(new SolidBrush(c), clientrect.X + x, clientrect.Y + clientrect.Height - (int)height, swidth, (int)height);
-                    offg.DrawRectangle(new Pen(BorderColor), clientrect.X + x, clientrect.Y, swidth, clientrect.Height);
-                    offg.DrawString(interpreter.Satellites[satt].PseudorandomNumber.ToString(), f2, new SolidBrush(ForeColor),
+                    using (SolidBrush brush = new SolidBrush(c)) offg.FillRectangle(brush, clientrect.X + x, clientrect.Y + clientrect.Height - (int)height, swidth, (int)height);
+                    using (Pen pen = new Pen(BorderColor)) offg.DrawRectangle(pen, clientrect.X + x, clientrect.Y, swidth, clientrect.Height);
+                    using (SolidBrush brush = new SolidBrush(ForeColor)) offg.DrawString(interpreter.Satellites[satt].PseudorandomNumber.ToString(), f2, brush,
                         (float)(clientrect.X + x + ((swidth / 2) - (ms.Width / 2))),
                         (float)clientrect.Y + clientrect.Height - ms.Height);
 
                     x += swidth + sseparation;
                 }
+                f2.Dispose();
             }
         }
 
