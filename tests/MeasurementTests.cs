@@ -157,6 +157,55 @@ namespace GPSmeter.Tests
         }
 
         [Fact]
+        public void UnloadedMeasurementLoadsItsStatisticsAgain()
+        {
+            Measurement walk = Walk();
+            string file = Path.Combine(folder, "walk.msr");
+            walk.Save(file, true, true, false);
+            walk.Name = "";
+            walk.Load(file);
+            WaitFor(() => walk.Name.Length > 0 && walk.Status == Measurement.MeasurementStatus.Unloaded);
+
+            Assert.Equal(Measurement.MeasurementStatus.Unloaded, walk.Status);
+            Assert.Equal(4, walk.MPStatusCounter);
+            Assert.Equal(0, walk.BeelineDistance2D.ToMeters().Value);
+            Assert.Equal(0, walk.BeelineDistance3D.ToMeters().Value);
+        }
+
+        [Fact]
+        public void FailedSaveKeepsThePointsForTheNextSave()
+        {
+            Measurement walk = Walk();
+            string file = Path.Combine(folder, "later", "walk.msr");
+            walk.Save(file, true, true, false);
+            Assert.Equal(Measurement.MeasurementStatus.Stopped, walk.Status);
+            Assert.Equal(4, walk.Count);
+
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            walk.Save(file, true, false, false);
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
+        public void RecalculationKeepsClimbAndDescent()
+        {
+            Measurement walk = Walk();
+            walk.RecalculateValues(false, false);
+            Assert.Equal(7.5, walk.DistanceAltitudePOS.ToMeters().Value, 6);
+            Assert.Equal(-1.5, walk.DistanceAltitudeNEG.ToMeters().Value, 6);
+        }
+
+        [Fact]
+        public void VeryCloseFixesAddAFiniteLength()
+        {
+            Measurement close = new Measurement("Close", "");
+            DateTime utc = new DateTime(2026, 6, 1, 18, 0, 0, DateTimeKind.Utc);
+            close.Add(new MeasurementPoint(new Position3D(new Latitude(47.5007), new Longitude(8.25), new Distance(430, DistanceUnit.Meters)), utc));
+            close.Add(new MeasurementPoint(new Position3D(new Latitude(47.5007 + 0.0000002), new Longitude(8.25), new Distance(430, DistanceUnit.Meters)), utc.AddSeconds(1)));
+            Assert.InRange(close.Distance2D.ToMeters().Value, 0, 0.1);
+        }
+
+        [Fact]
         public void StoppingUnloadedCurrentMeasurementKeepsItsPoints()
         {
             string file = Path.Combine(folder, "walk.msr");
@@ -351,9 +400,14 @@ namespace GPSmeter.Tests
             File.WriteAllText(foreign, "'WAYPOINT'\r\n'name';'x'\r\n", System.Text.Encoding.Unicode);
             File.WriteAllText(empty, "", System.Text.Encoding.Unicode);
 
-            new Measurement().Load(foreign);
-            new Measurement().Load(empty);
+            Measurement fromForeign = new Measurement(), fromEmpty = new Measurement();
+            fromForeign.Load(foreign);
+            fromEmpty.Load(empty);
             WaitFor(() => File.Exists(foreign + ".INVALID") && File.Exists(empty + ".INVALID"));
+            WaitFor(() => fromForeign.Status != Measurement.MeasurementStatus.Loading && fromEmpty.Status != Measurement.MeasurementStatus.Loading);
+
+            Assert.Equal(Measurement.MeasurementStatus.New, fromForeign.Status);
+            Assert.Equal(Measurement.MeasurementStatus.New, fromEmpty.Status);
 
             Assert.True(File.Exists(foreign + ".INVALID"));
             Assert.False(File.Exists(foreign));

@@ -419,7 +419,7 @@ namespace GPSmeter_core
 
                     MinimumSpeed = MaximumSpeed = GeoFramework.Speed.Infinity;
 
-                    DistanceAltitude = Distance3D = Distance2D = GeoFramework.Distance.Empty;
+                    DistanceAltitudePOS = DistanceAltitudeNEG = DistanceAltitude = Distance3D = Distance2D = GeoFramework.Distance.Empty;
 
 
                 }
@@ -811,6 +811,7 @@ namespace GPSmeter_core
         // Code for loading thread
         private void LoadRunner()
         {
+            MeasurementStatus oldStatus = Status;
             MyStatus = MeasurementStatus.Loading;
             MeasurementStatus loadedStatus = MeasurementStatus.New;
             try
@@ -833,6 +834,8 @@ namespace GPSmeter_core
                             // File doesnt match ...
                             sw.Close();
                             File.Move(DBFilename, DBFilename + ".INVALID");
+                            Status = oldStatus;
+                            Changed = false;
                             return;
                         }
                     }
@@ -841,10 +844,12 @@ namespace GPSmeter_core
                         // file is empty
                         sw.Close();
                         File.Move(DBFilename, DBFilename + ".INVALID");
+                        Status = oldStatus;
+                        Changed = false;
                         return;
                     }
                     if (loadFull) Clear();
-                    else myPoints.Clear();
+                    else if (myPoints != null) myPoints.Clear();
                     
                     bool finish = false;
                     
@@ -932,7 +937,7 @@ namespace GPSmeter_core
             }
             catch (Exception e)
             {
-                myPoints.Clear();
+                if (myPoints != null) myPoints.Clear();
                 MyStatus = MeasurementStatus.Unloaded;
             }
             Changed = false;
@@ -980,6 +985,7 @@ namespace GPSmeter_core
         private void SaveRunner()
         {
             MeasurementStatus oldStatus = Status;
+            bool failed = false;
             if (Changed)  // Save only on change
             {
             
@@ -1033,11 +1039,12 @@ namespace GPSmeter_core
                 }
                 catch (Exception e)
                 {
+                    failed = true; // the file lacks these points: keep them and save again later
                 }
 
             }
-            // Unload, but never a measurement still recording
-            if (!autoSaving && unloadAfterSave && oldStatus != MeasurementStatus.Running && oldStatus != MeasurementStatus.Paused)
+            // Unload, but never a measurement still recording or not saved
+            if (!failed && !autoSaving && unloadAfterSave && oldStatus != MeasurementStatus.Running && oldStatus != MeasurementStatus.Paused)
             {
                 if (myPoints != null) myPoints.Clear(); // a save running beside this one may have unloaded it already
                 myPoints = null;
@@ -1045,7 +1052,7 @@ namespace GPSmeter_core
             }
             else myStatus = oldStatus;
             statusChanged = true;
-            Changed = false;
+            Changed = failed;
         }
 
         // Durchschnittsgeschwindigkeit
@@ -1097,7 +1104,7 @@ namespace GPSmeter_core
         {
             get
             {
-                if (myPoints.Count > 1)
+                if (Count > 1)
                 {
                     MeasurementPoint first = Get(0);
                     MeasurementPoint last = Get(Count - 1);
@@ -1114,7 +1121,7 @@ namespace GPSmeter_core
         {
             get
             {
-                if (myPoints.Count > 1)
+                if (Count > 1)
                 {
                     MeasurementPoint first = Get(0);
                     MeasurementPoint last = Get(Count - 1);

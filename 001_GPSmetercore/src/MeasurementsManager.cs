@@ -548,7 +548,7 @@ namespace GPSmeter_core
             switch (ConfigManager.SpeedUnit)
             {
                 case ConfigManager.SpeedUnits.FeetPerSecond:  
-                    return String.Format("{0:F1}", spd.ToFeetPerSecond()) + " ft/s";
+                    return String.Format("{0:F1}", spd.ToFeetPerSecond().Value) + " ft/s";
                     
                 case ConfigManager.SpeedUnits.KilometersPerHour:
                     return String.Format("{0:F1}", spd.ToKilometersPerHour().Value) + " km/h";
@@ -1102,7 +1102,7 @@ namespace GPSmeter_core
                 long2 = long2 * (System.Math.PI / 180);
 
                 double a = 6378388;
-                double d = System.Math.Acos(System.Math.Cos(lat1) * System.Math.Cos(long1) * System.Math.Cos(lat2) * System.Math.Cos(long2) + System.Math.Cos(lat1) * System.Math.Sin(long1) * System.Math.Cos(lat2) * System.Math.Sin(long2) + System.Math.Sin(lat1) * System.Math.Sin(lat2)) * a;
+                double d = System.Math.Acos(System.Math.Min(1, System.Math.Cos(lat1) * System.Math.Cos(long1) * System.Math.Cos(lat2) * System.Math.Cos(long2) + System.Math.Cos(lat1) * System.Math.Sin(long1) * System.Math.Cos(lat2) * System.Math.Sin(long2) + System.Math.Sin(lat1) * System.Math.Sin(lat2))) * a;
                 return d;
             }
             catch (Exception e)
