@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using GeoFramework;
 using GPSmeter_core;
 using GPSmeter_core.Controls;
 using GPSmeterPE_WM.Controls;
@@ -65,6 +67,54 @@ namespace GPSmeter.Tests
 
             Assert.Equal(430, altitude, 3);
             Assert.Equal(2, saved);
+        }
+
+        [Fact]
+        public void ClockPaintsWhenNarrowAndTakesItsFontsBackWhenWide()
+        {
+            using (Clock_CTRL clock = new Clock_CTRL())
+            using (Bitmap screen = new Bitmap(200, 60))
+            using (Graphics g = Graphics.FromImage(screen))
+            {
+                MethodInfo paint = typeof(Clock_CTRL).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic);
+                clock.MyMode = Clock_CTRL.Mode.Custom;
+                clock.SetDateTime(new DateTime(2026, 9, 30, 23, 59, 59));
+                clock.Size = new Size(1, 60);
+                paint.Invoke(clock, new object[] { new PaintEventArgs(g, clock.ClientRectangle) });
+                clock.Size = new Size(200, 60);
+                paint.Invoke(clock, new object[] { new PaintEventArgs(g, clock.ClientRectangle) });
+
+                Assert.Equal(16f, (float)typeof(Clock_CTRL).GetField("timesize", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clock));
+                Assert.Equal(8f, (float)typeof(Clock_CTRL).GetField("datesize", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clock));
+            }
+        }
+
+        [Fact]
+        public void ProgressGraphicDrawsAConstantSpeedInItsMiddle()
+        {
+            Measurement standing = new Measurement(false);
+            for (int i = 0; i < 10; i++)
+                standing.Add(new MeasurementPoint(new Position3D(new Latitude(47.5), new Longitude(8.25), new Distance(430, DistanceUnit.Meters)), new DateTime(2026, 6, 1, 10, 0, i, DateTimeKind.Utc)));
+            int current = MeasurementsManager.CurrentMeasurementID;
+            MeasurementsManager.Add(standing);
+            try
+            {
+                using (ProgressGraphic_CTRL graph = new ProgressGraphic_CTRL())
+                {
+                    graph.Size = new Size(200, 100);
+                    typeof(ProgressGraphic_CTRL).GetMethod("RecalculateValues", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(graph, null);
+                    Point[] points = (Point[])typeof(ProgressGraphic_CTRL).GetField("pointsToDraw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(graph);
+
+                    Assert.Equal(10, points.Length);
+                    foreach (Point point in points)
+                        Assert.Equal(50, point.Y);
+                }
+            }
+            finally
+            {
+                MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+            }
         }
 
         [Fact]

@@ -47,6 +47,8 @@ namespace GPSmeter_core.Controls
         {
             Image img = new Bitmap(this.Width, this.Height);
             Graphics gfx = Graphics.FromImage(img);
+            datesize = 8;
+            timesize = 16;
             Font font_mini = new Font(FontFamily.GenericSansSerif, datesize, FontStyle.Regular);
             Font font_small = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             Font font_Time = new Font(FontFamily.GenericSansSerif, timesize, FontStyle.Bold);
@@ -61,17 +63,19 @@ namespace GPSmeter_core.Controls
 
             string sTime = myDt.ToLongTimeString();
             SizeF szTime = gfx.MeasureString(sTime, font_Time);
-            while (szTime.Width > this.Width * 0.95)
+            while (szTime.Width > this.Width * 0.95 && timesize > 1)
             {
                 timesize -= 0.5f;
+                font_Time.Dispose();
                 font_Time = new Font(FontFamily.GenericSansSerif, timesize, FontStyle.Bold);
                 szTime = gfx.MeasureString(sTime, font_Time);
             }
             string sDate = myDt.ToLongDateString();
             SizeF szDate = gfx.MeasureString(sDate, font_mini);
-            while (szDate.Width > this.Width * 0.95)
+            while (szDate.Width > this.Width * 0.95 && datesize > 1)
             {
                 datesize -= 0.5f;
+                font_mini.Dispose();
                 font_mini = new Font(FontFamily.GenericSansSerif, datesize, FontStyle.Regular);
                 szDate = gfx.MeasureString(sDate, font_mini);
             }

@@ -117,6 +117,8 @@ namespace GPSmeter_core.Controls
 
                 if (infopoint != Point.Empty)
                 {
+                    if (myFont != null)
+                        myFont.Dispose();
                     myFont = new System.Drawing.Font(FontFamily.GenericMonospace, 8, FontStyle.Regular);
                     DateTime readX = GetReverseX(infopoint.X);
 
@@ -217,6 +219,8 @@ namespace GPSmeter_core.Controls
 
                 if (statusMessage.Length > 0)
                 {
+                    if (myFont != null)
+                        myFont.Dispose();
                     myFont = new System.Drawing.Font(FontFamily.GenericMonospace, 12, FontStyle.Bold);
 
                     strSize = e.Graphics.MeasureString(statusMessage, myFont);
@@ -439,6 +443,7 @@ namespace GPSmeter_core.Controls
                     Width - strSize.Width - 2, (int)(Height - strSize.Height - 1));
             }
 
+            myFont.Dispose();
             myFont = new Font(FontFamily.GenericSansSerif, 7, FontStyle.Italic);
 
             strSize = og.MeasureString(GetFormattedValue(maxX), myFont);
@@ -572,6 +577,8 @@ namespace GPSmeter_core.Controls
                         }
                     }
                     dminmaxY = maxY - minY;
+                    if (dminmaxY == 0)
+                        dminmaxY = 3;
                     maxvalue = maxY + (dminmaxY / 3);
                     minvalue = minY - (dminmaxY / 3);
                     dminmaxY = maxvalue - minvalue;
@@ -978,11 +985,11 @@ namespace GPSmeter_core.Controls
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
-                offi.Dispose();
-                offi = null;
-                components.Dispose();
+                ResetImage();
+                if (components != null)
+                    components.Dispose();
             }
             myTimer.Dispose();
             base.Dispose(disposing);
