@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -49,6 +51,38 @@ namespace GPSmeter.Tests
         {
             for (int i = 0; i < 100 && !condition(); i++)
                 Thread.Sleep(50);
+        }
+
+        [Fact]
+        public void MovingTheViewDoesNotWaitForTheRoadmapStillLoading()
+        {
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            // a map server that takes the request and does not answer yet
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            TrackView view = new TrackView();
+            try
+            {
+                WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
+                view.Size = new Size(473, 526);
+                view.Center = new Position(new Latitude(47.3769), new Longitude(8.5417));
+                view.ShowGoogleMaps = true;
+                // the view is moved while the map is still loading
+                Thread move = new Thread(delegate ()
+                {
+                    typeof(TrackGraphic_CTRL).GetField("delayCounter", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, 0);
+                    view.Center = new Position(new Latitude(47.38), new Longitude(8.55));
+                });
+                move.Start();
+                Assert.True(move.Join(5000));
+            }
+            finally
+            {
+                view.ShowGoogleMaps = false;
+                view.Dispose();
+                WebRequest.DefaultWebProxy = proxy;
+                server.Stop();
+            }
         }
 
         [Fact]

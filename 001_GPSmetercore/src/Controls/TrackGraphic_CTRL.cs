@@ -552,6 +552,7 @@ namespace GPSmeter_core.Controls
 							g.DrawString(ConfigManager.myLanguageManager.Translate("Live view!"),fnt,new SolidBrush(Color.Red),(int)(Width-sZ.Width)-1,Height-sZ.Height-1);
 						}
 						//chanche working mode
+						fnt.Dispose();
 						fnt=new Font(FontFamily.GenericSansSerif,7,FontStyle.Regular);
 						sZ=g.MeasureString(CurrentModeString,fnt);
 						if(CurrentModeImage!=null)
@@ -1075,6 +1076,7 @@ namespace GPSmeter_core.Controls
 			}
 			catch(Exception)
 			{
+				drawingTrackCURRENT=-1;
 			}
 			TrackOI.IsLoading=false;
 		}
@@ -1212,7 +1214,7 @@ namespace GPSmeter_core.Controls
 			if(showGoogleMaps)
 			{
 				if(googleThread!=null)
-					googleThread.Join();
+					googleThread.Abort();
 				bool draw=true;
 				if(GoogleMapsOI!=null && GoogleMapsOI.CanCalculateCoordinates)
 				{
@@ -1271,13 +1273,18 @@ namespace GPSmeter_core.Controls
 				HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(uri);
 				HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
 				Stream webStream = webResponse.GetResponseStream();
-
-				GoogleMapsOI.Reset();
-				GoogleMapsOI.Image=new Bitmap(webStream);
-				GoogleMapsOI.CalibrationPoint_Add(new CalibrationPoint(new Point(0,0),Center.Latitude.DecimalDegrees+length2,Center.Longitude.DecimalDegrees-length));
-				GoogleMapsOI.CalibrationPoint_Add(new CalibrationPoint(new Point(GoogleMapsOI.Image.Width,GoogleMapsOI.Image.Height),Center.Latitude.DecimalDegrees-length2,Center.Longitude.DecimalDegrees+length));
-				webResponse.Close();
-				webStream.Close();
+				try
+				{
+					GoogleMapsOI.Reset();
+					GoogleMapsOI.Image=new Bitmap(webStream);
+					GoogleMapsOI.CalibrationPoint_Add(new CalibrationPoint(new Point(0,0),Center.Latitude.DecimalDegrees+length2,Center.Longitude.DecimalDegrees-length));
+					GoogleMapsOI.CalibrationPoint_Add(new CalibrationPoint(new Point(GoogleMapsOI.Image.Width,GoogleMapsOI.Image.Height),Center.Latitude.DecimalDegrees-length2,Center.Longitude.DecimalDegrees+length));
+				}
+				finally
+				{
+					webResponse.Close();
+					webStream.Close();
+				}
 				RedrawLayers();
 			}
 			catch(Exception)
