@@ -393,6 +393,84 @@ namespace GPSmeter.Tests
             }
         }
 
+        private static void JoinImport(string thread)
+        {
+            ((Thread)typeof(ImportManager).GetField(thread, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Join();
+        }
+
+        [Fact]
+        public void DamagedTrackIsNotImportedNorReportedDone()
+        {
+            string gpx = Path.Combine(folder, "damaged.gpx"), kml = Path.Combine(folder, "damaged.kml");
+            File.WriteAllText(gpx, "<gpx><trk><name>Ridge</name><trkseg><trkpt lat=\"47.5\" lon=\"8.25\"><ele>430</ele></trkpt>" +
+                "<trkpt lat=\"47.501\" lon=\"8.251\"><ele>44o</ele></trkpt><trkpt lat=\"47.502\" lon=\"8.252\"><ele>445</ele></trkpt></trkseg></trk></gpx>");
+            File.WriteAllText(kml, "<kml><Document><Placemark><name>Ridge</name><LineString><coordinates>8.25,47.5,430 8.251,47.501,440</coordinates>" +
+                "<tessellate></LineString></Placemark></Document></kml>");
+            int measurements = MeasurementsManager.Count, current = MeasurementsManager.CurrentMeasurementID, reported = 0;
+            ImportManager.d_importDoneGPX doneGPX = delegate { reported++; };
+            ImportManager.d_importDoneKML doneKML = delegate { reported++; };
+            ImportManager.ImportDoneGPX += doneGPX;
+            ImportManager.ImportDoneKML += doneKML;
+            try
+            {
+                ImportManager.parseGPX(gpx);
+                ImportManager.parseKML(kml);
+                JoinImport("t_importGPX");
+                JoinImport("t_importKML");
+
+                Assert.Equal(0, reported);
+                Assert.Equal(measurements, MeasurementsManager.Count);
+            }
+            finally
+            {
+                ImportManager.ImportDoneGPX -= doneGPX;
+                ImportManager.ImportDoneKML -= doneKML;
+                while (MeasurementsManager.Count > measurements)
+                    MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+            }
+        }
+
+        [Fact]
+        public void ImportsStartedOneAfterAnotherReadEachFile()
+        {
+            string[] files = { Path.Combine(folder, "a.gpx"), Path.Combine(folder, "b.gpx"), Path.Combine(folder, "c.kml"), Path.Combine(folder, "d.kml") };
+            // the first file of each pair is long: its import still runs when the second starts
+            string padding = new string(' ', 1 << 24);
+            File.WriteAllText(files[0], "<gpx>" + padding + "<wpt lat=\"47.1\" lon=\"8.1\"><name>A</name></wpt></gpx>");
+            File.WriteAllText(files[1], "<gpx><wpt lat=\"47.2\" lon=\"8.2\"><name>B</name></wpt></gpx>");
+            File.WriteAllText(files[2], "<kml>" + padding + "<Placemark><name>C</name><Point><coordinates>8.3,47.3</coordinates></Point></Placemark></kml>");
+            File.WriteAllText(files[3], "<kml><Placemark><name>D</name><Point><coordinates>8.4,47.4</coordinates></Point></Placemark></kml>");
+            int waypoints = WaypointsManager.Count, current = WaypointsManager.CurrentWaypointID;
+            string reported = "", imported = "";
+            ImportManager.d_importDoneGPX doneGPX = delegate(string file) { reported += Path.GetFileName(file); };
+            ImportManager.d_importDoneKML doneKML = delegate(string file) { reported += Path.GetFileName(file); };
+            ImportManager.ImportDoneGPX += doneGPX;
+            ImportManager.ImportDoneKML += doneKML;
+            try
+            {
+                ImportManager.parseGPX(files[0]);
+                ImportManager.parseGPX(files[1]);
+                JoinImport("t_importGPX");
+                ImportManager.parseKML(files[2]);
+                ImportManager.parseKML(files[3]);
+                JoinImport("t_importKML");
+                for (int i = WaypointsManager.Count - waypoints - 1; i >= 0; i--)
+                    imported += WaypointsManager.Get(i).Name;
+
+                Assert.Equal("a.gpxb.gpxc.kmld.kml", reported);
+                Assert.Equal("ABCD", imported);
+            }
+            finally
+            {
+                ImportManager.ImportDoneGPX -= doneGPX;
+                ImportManager.ImportDoneKML -= doneKML;
+                while (WaypointsManager.Count > waypoints)
+                    WaypointsManager.RemoveAt(0);
+                WaypointsManager.CurrentWaypointID = current;
+            }
+        }
+
         [Fact]
         public void DamagedMeasurementFileIsSetAside()
         {

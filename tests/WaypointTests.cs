@@ -172,6 +172,44 @@ namespace GPSmeter.Tests
             Assert.Equal(151.215297, second.Longitude.DecimalDegrees);
         }
 
+        [Fact]
+        public void AddedWaypointLeavesTheSelectionOnTheSelectedOne()
+        {
+            int current = WaypointsManager.CurrentWaypointID;
+            WaypointsManager.Add(NewWaypoint("Selected", 47.5, 8.6));
+            WaypointsManager.CurrentWaypointID = 0;
+            WaypointsManager.Add(NewWaypoint("Added", 47.6, 8.7));
+            Waypoint selected = WaypointsManager.CurrentWaypoint;
+            WaypointsManager.RemoveAt(0);
+            WaypointsManager.RemoveAt(0);
+            WaypointsManager.CurrentWaypointID = current;
+
+            Assert.Equal("Selected", selected.Name);
+        }
+
+        [Fact]
+        public void ExportOfAllWaypointsTellsWhetherItWroteTheFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "WaypointTests-all.kml");
+            FieldInfo list = typeof(WaypointsManager).GetField("myWaypoints", BindingFlags.NonPublic | BindingFlags.Static);
+            object loaded = list.GetValue(null);
+            list.SetValue(null, null);
+            try
+            {
+                // before the waypoints are loaded
+                Assert.True(WaypointsManager.ExportAllTo(file, Waypoint.Exporters.KML));
+                Assert.True(File.Exists(file));
+                list.SetValue(null, null);
+                Assert.False(WaypointsManager.Exists(NewWaypoint("None", 0, 0)));
+            }
+            finally
+            {
+                list.SetValue(null, loaded);
+                File.Delete(file);
+            }
+            Assert.False(WaypointsManager.ExportAllTo(Path.Combine(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), "all.kml"), Waypoint.Exporters.KML));
+        }
+
         // On the equator one degree of longitude is 6378137 m * pi / 180 = 111319.49 m, due east.
         [Fact]
         public void CompassShowsBearingDistanceAndETAToSelectedWaypoint()

@@ -25,9 +25,9 @@ namespace GPSmeter_core
 
         public static void parseGPX(string filename)
         {
-            s_importFilenameGPX = filename;
             if (t_importGPX != null)
                 t_importGPX.Join();
+            s_importFilenameGPX = filename;
             t_importGPX = new Thread(new ThreadStart(fromGPX_RUNNER));
             t_importGPX.IsBackground = true;
             t_importGPX.Priority = ThreadPriority.BelowNormal;
@@ -39,9 +39,11 @@ namespace GPSmeter_core
             importingGPX = true;
             if (File.Exists(s_importFilenameGPX))
             {
+                XmlTextReader reader = null;
+                Measurement mea = null;
                 try
                 {
-                    XmlTextReader reader = new XmlTextReader(s_importFilenameGPX);
+                    reader = new XmlTextReader(s_importFilenameGPX);
                     reader.XmlResolver = null;
 
                     while (reader.Read())
@@ -51,7 +53,7 @@ namespace GPSmeter_core
                             case XmlNodeType.Element:
                                 if (reader.Name.Equals("trk"))
                                 {
-                                    Measurement mea = new Measurement();
+                                    mea = new Measurement();
                                     mea.Status = Measurement.MeasurementStatus.Importing;
                                     MeasurementsManager.Add(mea);
                                     bool trk_done = false;
@@ -150,6 +152,14 @@ namespace GPSmeter_core
                 }
                 catch (Exception)
                 {
+                    // a damaged file: the track read so far is dropped and the import is not reported done
+                    if (reader != null)
+                        reader.Close();
+                    for (int i = MeasurementsManager.Count - 1; i >= 0; i--)
+                        if (mea != null && mea.Status == Measurement.MeasurementStatus.Importing && MeasurementsManager.Get(i) == mea)
+                            MeasurementsManager.RemoveAt(i);
+                    importingGPX = false;
+                    return;
                 }
             }
             if (ImportDoneGPX != null)
@@ -167,9 +177,9 @@ namespace GPSmeter_core
 
         public static void parseKML(string filename)
         {
-            s_importFilenameKML = filename;
             if (t_importKML != null)
                 t_importKML.Join();
+            s_importFilenameKML = filename;
             t_importKML = new Thread(new ThreadStart(fromKML_RUNNER));
             t_importKML.IsBackground = true;
             t_importKML.Priority = ThreadPriority.BelowNormal;
@@ -190,9 +200,11 @@ namespace GPSmeter_core
             importingKML = true;
             if (File.Exists(s_importFilenameKML))
             {
+                XmlTextReader reader = null;
+                Measurement mea = null;
                 try
                 {
-                    XmlTextReader reader = new XmlTextReader(s_importFilenameKML);
+                    reader = new XmlTextReader(s_importFilenameKML);
                     reader.XmlResolver = null;
                     while (reader.Read())
                     {
@@ -253,6 +265,7 @@ namespace GPSmeter_core
                                                             }
                                                             catch (Exception)
                                                             {
+                                                                throw;
                                                             }
                                                         }
                                                         if (reader.NodeType == XmlNodeType.EndElement && reader.Name.Equals("Point"))
@@ -264,7 +277,7 @@ namespace GPSmeter_core
                                                 }
                                                 if (reader.Name.Equals("LineString"))
                                                 {
-                                                    Measurement mea = new Measurement();
+                                                    mea = new Measurement();
                                                     mea.Name = name;
                                                     mea.Description = desc;
                                                     mea.Status = Measurement.MeasurementStatus.Importing;
@@ -314,6 +327,7 @@ namespace GPSmeter_core
                                                             }
                                                             catch (Exception)
                                                             {
+                                                                throw;
                                                             }
                                                         }
                                                     }
@@ -331,6 +345,14 @@ namespace GPSmeter_core
                 }
                 catch (Exception)
                 {
+                    // a damaged file: the track read so far is dropped and the import is not reported done
+                    if (reader != null)
+                        reader.Close();
+                    for (int i = MeasurementsManager.Count - 1; i >= 0; i--)
+                        if (mea != null && mea.Status == Measurement.MeasurementStatus.Importing && MeasurementsManager.Get(i) == mea)
+                            MeasurementsManager.RemoveAt(i);
+                    importingKML = false;
+                    return;
                 }
             }
             if (ImportDoneKML != null)

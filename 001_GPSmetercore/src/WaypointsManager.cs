@@ -54,6 +54,8 @@ namespace GPSmeter_core
 
             if (CurrentWaypointID == -1)
                 CurrentWaypointID = 0;
+            else
+                currentWypID++;
         }
         /// <summary>
         /// Adds a waypoint to the collection.
@@ -67,6 +69,8 @@ namespace GPSmeter_core
 
             if (CurrentWaypointID == -1)
                 CurrentWaypointID = 0;
+            else
+                currentWypID++;
         }
         /// <summary>
         /// Gets the number of the waypoints stored in collection.
@@ -144,7 +148,8 @@ namespace GPSmeter_core
         /// </summary>
         /// <param name="filename">The name of the new file where the waypoints will be exported.</param>
         /// <param name="format">The format to use while exporting the waypoints.</param>
-        public static void ExportAllTo(string filename, Waypoint.Exporters format)
+        /// <returns>True on success, false on any failure.</returns>
+        public static bool ExportAllTo(string filename, Waypoint.Exporters format)
         {
             try
             {
@@ -153,7 +158,7 @@ namespace GPSmeter_core
                 {
                     case Waypoint.Exporters.KML:
                         output.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><kml xmlns=""http://earth.google.com/kml/2.1""><Document>");
-                        for (int i = 0; i < myWaypoints.Count; i++)
+                        for (int i = 0; i < Count; i++)
                         {
                             output.Append(Get(i).ToKMLPlacemark());
                         }
@@ -161,14 +166,14 @@ namespace GPSmeter_core
                         break;
                     case Waypoint.Exporters.GPX:
                         output.Append(@"<?xml version=""1.0""?><gpx version=""1.0"" creator=""MASPware GPSmeterPE"" xmlns:xsi=""http://www.w3.org/2001/XMLSchema-instance"" xmlns=""http://www.topografix.com/GPX/1/0"" xsi:schemaLocation=""http://www.topografix.com/GPX/1/0 http://www.topografix.com/GPX/1/0/gpx.xsd"">");
-                        for (int i = 0; i < myWaypoints.Count; i++)
+                        for (int i = 0; i < Count; i++)
                         {
                             output.Append(Get(i).ToGPXWaypoint());
                         }
                         output.Append("</gpx>");
                         break;
                     case Waypoint.Exporters.CSV:
-                        for (int i = 0; i < myWaypoints.Count; i++)
+                        for (int i = 0; i < Count; i++)
                         {
                             output.Append(Get(i).ToCSVRaw());
                             output.Append("\r\n");
@@ -182,7 +187,9 @@ namespace GPSmeter_core
             }
             catch (Exception)
             {
+                return false;
             }
+            return true;
         }
         /// <summary>
         /// Determines if the waypoint given already exists in the collection.
@@ -192,7 +199,7 @@ namespace GPSmeter_core
         public static bool Exists(Waypoint wpt)
         {
             bool found = false;
-            for (int i = 0; i < myWaypoints.Count;i++ )
+            for (int i = 0; i < Count;i++ )
             {
                 if (Get(i).Equals(wpt))
                 {
