@@ -135,7 +135,11 @@ namespace GPSmeter.Tests
                 ((Button)stopwatch.Controls["BTN_start"]).PerformClick();
                 tick.Invoke(stopwatch, new object[] { null, EventArgs.Empty });
                 string resumed = stopwatch.Controls["LBL_T"].Text + stopwatch.Controls["LBL_MS"].Text;
+                ((Button)stopwatch.Controls["BTN_pause"]).PerformClick();
+                Thread.Sleep(30);
+                tick.Invoke(stopwatch, new object[] { null, EventArgs.Empty });
                 ((Button)stopwatch.Controls["BTN_stop"]).PerformClick();
+                Assert.NotEqual(resumed, stopwatch.Controls["LBL_T"].Text + stopwatch.Controls["LBL_MS"].Text); // stopped during a split: the stopped time
 
                 Assert.Equal(paused, stillPaused);
                 Assert.NotEqual("", full);

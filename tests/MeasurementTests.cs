@@ -283,6 +283,67 @@ namespace GPSmeter.Tests
         }
 
         [Fact]
+        public void PointsTabShowsTheLaterPointsOfALongMeasurementInAnyLanguage()
+        {
+            int current = MeasurementsManager.CurrentMeasurementID;
+            LanguageManager language = ConfigManager.myLanguageManager;
+            Measurement longer = Walk();
+            while (longer.Count < 32770)
+                longer.AddNoRecalculate(longer.Get(0));
+            MeasurementsManager.Add(longer);
+            ConfigManager.myLanguageManager = new LanguageManager("EN", "XX");
+            ConfigManager.myLanguageManager.AddTranslation("XX", new MemoryStream(System.Text.Encoding.UTF8.GetBytes("ID\tNr")));
+            try
+            {
+                using (MEdit_TAB tab = new MEdit_TAB())
+                {
+                    typeof(MEdit_TAB).GetField("startIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tab, 32768);
+                    typeof(MEdit_TAB).GetMethod("UpdateGrid", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, null);
+                    Assert.Equal("32769 - 32770 [32770]", ((Label)typeof(MEdit_TAB).GetField("LBL_info", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab)).Text);
+                }
+            }
+            finally
+            {
+                ConfigManager.myLanguageManager = language;
+                MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+            }
+        }
+
+        [Fact]
+        public void PointsTabShowsOnlyThePagePressedWhileFilling()
+        {
+            int current = MeasurementsManager.CurrentMeasurementID;
+            Measurement longer = Walk();
+            while (longer.Count < 40)
+                longer.AddNoRecalculate(longer.Get(0));
+            MeasurementsManager.Add(longer);
+            try
+            {
+                using (MEdit_TAB tab = new MEdit_TAB())
+                {
+                    IntPtr handle = tab.Handle; // the refill reaches the grid through Invoke, as in the program
+                    tab.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        typeof(MEdit_TAB).GetMethod("BTN_right_fast_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, new object[] { null, EventArgs.Empty });
+                        Thread refiller = (Thread)typeof(MEdit_TAB).GetField("refillerThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab);
+                        while (refiller.IsAlive)
+                            Application.DoEvents();
+                    }));
+                    typeof(MEdit_TAB).GetMethod("UpdateGrid", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, null);
+                    System.Data.DataTable rows = (System.Data.DataTable)typeof(MEdit_TAB).GetField("dt", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab);
+                    Assert.Equal(10, rows.Rows.Count);
+                    Assert.Equal(11, Convert.ToInt32(rows.Rows[0][0]));
+                }
+            }
+            finally
+            {
+                MeasurementsManager.RemoveAt(0);
+                MeasurementsManager.CurrentMeasurementID = current;
+            }
+        }
+
+        [Fact]
         public void SavingAllDuringRecordingKeepsTheRecording()
         {
             DateTime utc = new DateTime(2026, 6, 1, 14, 0, 0, DateTimeKind.Utc);

@@ -108,6 +108,8 @@ namespace GPSmeter.Tests
             CoordsEnterControl input = new CoordsEnterControl();
             input.Position = new Position(new Latitude(47.5), new Longitude(8.6));
             Assert.Equal(47.5, input.Position.Latitude.DecimalDegrees);
+            Find(input, "TB_alt").Text = "4x0";
+            Assert.Null(input.Position3D);
 
             Find(input, "TB_lat").Text = "47x3";
             Assert.Null(input.Position);

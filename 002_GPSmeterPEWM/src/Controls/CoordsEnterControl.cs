@@ -151,7 +151,7 @@ namespace GPSmeterPE_WM.Controls
 		public GeoFramework.Position3D Position3D {
 			get {
 				// Position3D auch wirklich true
-				if ( (Position == null) || (Altitude == null) ) {
+				if ( (Position == null) || (Altitude == GeoFramework.Distance.Invalid) ) {
 					return null;
 				} else {
 					return new GeoFramework.Position3D(Position.Latitude,Position.Longitude,Altitude);
@@ -367,6 +367,7 @@ namespace GPSmeterPE_WM.Controls
 		#region Änderung Höhe
 		private void TB_alt_TextChanged(object sender, System.EventArgs e)
 		{
+			if ( altrefilling && altitudeOk ) return;	// the rounded text of RefillAltitude keeps the exact altitude
 			try {
 				double alt;
 				alt = double.Parse(GPSmeter_core.Core.ReplaceFloatPointChar(TB_alt.Text.Trim()));

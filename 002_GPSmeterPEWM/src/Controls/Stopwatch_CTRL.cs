@@ -95,6 +95,7 @@ namespace GPSmeterPE_WM.Controls {
         private void BTN_stop_Click(object sender, EventArgs e) {
             myTimer.Enabled = false;
             split = false;
+            FillData();
             LBL_full.Text = "";
             ReformatButtons();
         }

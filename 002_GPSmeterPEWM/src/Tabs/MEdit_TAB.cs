@@ -305,7 +305,7 @@ namespace GPSmeterPE_WM.Tabs
 					if (dt == null)
 					{
 						dt = new DataTable();
-						DataColumn idColumn = new DataColumn("ID", System.Type.GetType("System.Int16"));
+						DataColumn idColumn = new DataColumn(ConfigManager.myLanguageManager.Translate("ID"), System.Type.GetType("System.Int32"));
 						
 						dt.Columns.Add(idColumn);
 						dt.Columns.Add(ConfigManager.myLanguageManager.Translate("Timestamp"));
@@ -330,13 +330,14 @@ namespace GPSmeterPE_WM.Tabs
 					progressBar1.Show();
 				
 					int i = startIndex;
+					System.Threading.Thread runner = refillerThread; // a page button pressed meanwhile starts a newer refill
 					
 					update = true;
 					LBL_header.Text = ConfigManager.myLanguageManager.Translate("Visible IDs") + ": " + (i + 1) + " - " + (endIndex + 1);
 					
 					dt.BeginLoadData();
 					
-					while(update && !(i > endIndex))
+					while(update && runner == refillerThread && !(i > endIndex))
 					{
 						progressBar1.Value = i;
 						LBL_info.Text = ConfigManager.myLanguageManager.Translate("Loading") + " [" + (i - startIndex + 1) + "/" + (endIndex - startIndex + 1) + "]";
@@ -360,10 +361,10 @@ namespace GPSmeterPE_WM.Tabs
 					
 					dt.EndLoadData();
 					
-					if (update)
+					if (update && runner == refillerThread)
 						LBL_info.Text = (startIndex + 1) + " - " + (endIndex + 1) + " [" + (MeasurementsManager.CurrentMeasurement.Count) + "]";
 					
-					if (update)
+					if (update && runner == refillerThread)
 						dataGrid1.DataSource = dt;
 					
 					dataGrid1.ResumeLayout();
