@@ -372,6 +372,7 @@ namespace GPSmeterPE_WM
                 try
                 {
                     Image newImg = new Bitmap(this.openFileDialog1.FileName);
+                    if (this.pictureBox1.Image != null) this.pictureBox1.Image.Dispose(); // the form's own copy, as Clear disposes it
                     this.pictureBox1.Image = newImg;
                 }
                 catch (Exception)

@@ -412,7 +412,8 @@ namespace GPSmeterPE_WM
 
         private void MI_gps_status_Click(object sender, EventArgs e)
         {
-            new StatusForm().ShowDialog();
+            using (StatusForm dialog = new StatusForm())
+                dialog.ShowDialog();
         }
 
         private void MI_measurement_Popup(object sender, EventArgs e)
@@ -514,12 +515,14 @@ namespace GPSmeterPE_WM
 
         private void MI_send_mail_Click(object sender, EventArgs e)
         {
-            new SendMailDialog().ShowDialog();
+            using (SendMailDialog dialog = new SendMailDialog())
+                dialog.ShowDialog();
         }
 
         private void MI_send_sms_Click(object sender, EventArgs e)
         {
-            new SendSMSDialog().ShowDialog();
+            using (SendSMSDialog dialog = new SendSMSDialog())
+                dialog.ShowDialog();
         }
 
         private void MI_about_Click(object sender, EventArgs e)

@@ -150,13 +150,12 @@ namespace GPSmeterPE_WM
 
                     try
                     {
-                        OpenNETCF.Phone.Sms.Sms sms = new OpenNETCF.Phone.Sms.Sms(OpenNETCF.Phone.Sms.SmsMode.Send);
+                        using (OpenNETCF.Phone.Sms.Sms sms = new OpenNETCF.Phone.Sms.Sms(OpenNETCF.Phone.Sms.SmsMode.Send))
+                        {
+                            OpenNETCF.Phone.Sms.SmsAddress add = new OpenNETCF.Phone.Sms.SmsAddress(CurrentNumber, CurrentNumber.StartsWith("+") ? OpenNETCF.Phone.AddressType.International : OpenNETCF.Phone.AddressType.Unknown);
 
-                        OpenNETCF.Phone.Sms.SmsAddress add = new OpenNETCF.Phone.Sms.SmsAddress(CurrentNumber, OpenNETCF.Phone.AddressType.International);
-
-                        sms.SendMessage(add, TB_message.Text.Trim());
-
-                        sms.Dispose();
+                            sms.SendMessage(add, TB_message.Text.Trim());
+                        }
 
                         MessageBox.Show(ConfigManager.myLanguageManager.Translate("Sending SMS done!"), ConfigManager.myLanguageManager.Translate("Done."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     }

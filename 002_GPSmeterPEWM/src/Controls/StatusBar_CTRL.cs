@@ -43,12 +43,14 @@ namespace GPSmeterPE_WM.Controls
             {
                 g.Clear(this.BackColor);
                 if (max != min)
-                    g.FillRectangle(new SolidBrush(Color.FromArgb(200, 100, 50)), 0, 0, value * this.Width / (max - min), this.Height);
+                    using (SolidBrush progressBrush = new SolidBrush(Color.FromArgb(200, 100, 50)))
+                        g.FillRectangle(progressBrush, 0, 0, value * this.Width / (max - min), this.Height);
             }
 
             // Paint text
             SizeF strSize = g.MeasureString(this.Text, this.Font);
-            g.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), 1, (int)(this.Height - strSize.Height) / 2);
+            using (SolidBrush textBrush = new SolidBrush(this.ForeColor))
+                g.DrawString(this.Text, this.Font, textBrush, 1, (int)(this.Height - strSize.Height) / 2);
 
             e.Graphics.DrawImage(myImagebuf, 0, 0);
 

@@ -40,6 +40,7 @@ namespace GPSmeterPE_WM.Tabs
             TB_warnings_topalt.Text = "" + ConfigManager.limits_topaltitude;
             TB_warnings_topspeed.Text = "" + ConfigManager.limits_topspeed;
             TXTB_warnings_battery.Text = "" + ConfigManager.limits_battery + "%";
+            TB_warnings_battery.Value = ConfigManager.limits_battery;
 
             if (ConfigManager.limits_battery_activated)
             {

@@ -225,7 +225,7 @@ namespace GPSmeterPE_WM.Tabs
 		private void Logout()
 		{			
 
-			if (uploadData == null)
+			if (uploadData != null)
 			{
                 try
                 {
