@@ -209,7 +209,9 @@ namespace GPSmeter.Tests
                 list.SetValue(null, loaded);
                 File.Delete(file);
             }
-            Assert.False(WaypointsManager.ExportAllTo(Path.Combine(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), "all.kml"), Waypoint.Exporters.KML));
+            string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Assert.False(WaypointsManager.ExportAllTo(Path.Combine(missing, "all.kml"), Waypoint.Exporters.KML));
+            Assert.False(NewWaypoint("One", 0, 0).ExportTo(Path.Combine(missing, "one.kml"), Waypoint.Exporters.KML));
         }
 
         // On the equator one degree of longitude is 6378137 m * pi / 180 = 111319.49 m, due east.

@@ -95,14 +95,23 @@ namespace GPSmeter_core
         /// <summary>
         /// Exports the waypoint to a file in the specified format.
         /// </summary>
-        public void ExportTo(string filename, Exporters format)
+        /// <returns>True on success, false when the file cannot be written.</returns>
+        public bool ExportTo(string filename, Exporters format)
         {
             string output = ToCSVRaw();
             if (format == Exporters.KML)
                 output = @"<?xml version=""1.0"" encoding=""UTF-8""?><kml xmlns=""http://earth.google.com/kml/2.1""><Document>" + ToKMLPlacemark() + "</Document></kml>";
             if (format == Exporters.GPX)
                 output = @"<?xml version=""1.0""?><gpx version=""1.0"" creator=""MASPware GPSmeterPE"" xmlns=""http://www.topografix.com/GPX/1/0"">" + ToGPXWaypoint() + "</gpx>";
-            File.WriteAllText(filename, output, Encoding.UTF8);
+            try
+            {
+                File.WriteAllText(filename, output, Encoding.UTF8);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            return true;
         }
     }
 }

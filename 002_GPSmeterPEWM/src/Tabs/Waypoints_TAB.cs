@@ -299,15 +299,17 @@ namespace GPSmeterPE_WM.Tabs
                 DialogResult result = saveFileDialog1.ShowDialog();
                 if (result == DialogResult.OK)
                 {
+                    bool done = false;
                     if (saveFileDialog1.FilterIndex == 1)
-                        WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.KML);
+                        done = WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.KML);
                     if (saveFileDialog1.FilterIndex == 2)
-                        WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.GPX);
+                        done = WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.GPX);
                     if (saveFileDialog1.FilterIndex == 3)
-                        WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.CSV);
-                    MessageBox.Show(ConfigManager.myLanguageManager.Translate("Waypoint export successfully done."),
-                        ConfigManager.myLanguageManager.Translate("Export done!"),
-                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                        done = WaypointsManager.CurrentWaypoint.ExportTo(saveFileDialog1.FileName, Waypoint.Exporters.CSV);
+                    if (done)
+                        MessageBox.Show(ConfigManager.myLanguageManager.Translate("Waypoint export successfully done."),
+                            ConfigManager.myLanguageManager.Translate("Export done!"),
+                            MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 }
             }
         }
@@ -320,15 +322,17 @@ namespace GPSmeterPE_WM.Tabs
                 DialogResult result = saveFileDialog1.ShowDialog();
                 if (result == DialogResult.OK)
                 {
+                    bool done = false;
                     if (saveFileDialog1.FilterIndex == 1)
-                        WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.KML);
+                        done = WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.KML);
                     if (saveFileDialog1.FilterIndex == 2)
-                        WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.GPX);
+                        done = WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.GPX);
                     if (saveFileDialog1.FilterIndex == 3)
-                        WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.CSV);
-                    MessageBox.Show(ConfigManager.myLanguageManager.Translate("Waypoint export successfully done."),
-                        ConfigManager.myLanguageManager.Translate("Export done!"),
-                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                        done = WaypointsManager.ExportAllTo(saveFileDialog1.FileName, Waypoint.Exporters.CSV);
+                    if (done)
+                        MessageBox.Show(ConfigManager.myLanguageManager.Translate("Waypoint export successfully done."),
+                            ConfigManager.myLanguageManager.Translate("Export done!"),
+                            MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 }
             }
         }
