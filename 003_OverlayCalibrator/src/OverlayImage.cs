@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -222,11 +221,7 @@ namespace OverlayCalibrator
 		{
       get
       {
-        NumberFormatInfo nfi = CultureInfo.CurrentCulture.NumberFormat;
-        string decSep = nfi.NumberDecimalSeparator;
-        string grpSep = nfi.NumberGroupSeparator;
-        string negSign = nfi.NegativeSign;
-        return decSep;
+        return CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
       }
 		}
 		
@@ -278,12 +273,9 @@ namespace OverlayCalibrator
 					  MemoryStream ms = new MemoryStream();
 					  myImage.Save(ms,ImageFormat.Jpeg);
 					
-  					StringBuilder sb = new StringBuilder();
 	  				Base64Encoder encoder = new Base64Encoder(ms.ToArray());
-		  			char[] charcode = encoder.GetEncoded();
-			  		for(int i=0; i<charcode.Length; i++) sb.Append(charcode[i]);
 				  	
-					  XmlCDataSection cdata = doc.CreateCDataSection(sb.ToString());
+					  XmlCDataSection cdata = doc.CreateCDataSection(new string(encoder.GetEncoded()));
 					  image.AppendChild(cdata);
 					  
 					  root.AppendChild(image);
@@ -359,14 +351,7 @@ namespace OverlayCalibrator
 							case "image":
 								xmlReader.Read();
 
-								StringBuilder sb = new StringBuilder(xmlReader.Value.Trim());
-								string s = sb.ToString();
-								char[] charcode = new char[s.Length];
-								for (int i=0; i < s.Length; i++)
-								{
-									charcode[i] = s[i];
-								}
-								Base64Decoder decoder = new Base64Decoder(charcode);
+								Base64Decoder decoder = new Base64Decoder(xmlReader.Value.Trim().ToCharArray());
 
 								myImage = new Bitmap(new MemoryStream(decoder.GetDecoded()));
 								break;
