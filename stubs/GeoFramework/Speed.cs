@@ -7,7 +7,6 @@ namespace GeoFramework
     public enum SpeedUnit
     {
         MetersPerSecond = 0,
-        MeterPerSecond = MetersPerSecond,
         KilometersPerHour = 1,
         KilometersPerSecond = 2,
         FeetPerSecond = 3,

@@ -371,15 +371,15 @@ namespace GPSmeterPE_WM.Tabs
             topspeed = 0;
             pause = false;
 
-            LBL_track_text.Text = ConfigManager.myLanguageManager.Translate("Track") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meter),false) + "]";
-            LBL_strecke.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meter),false,false);
-            LBL_beeline_text.Text = ConfigManager.myLanguageManager.Translate("Beeline") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false) + "]";
-            LBL_beeline.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false,false);
-            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false) + "]";
-            LBL_diffh.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false,false);
-            LBL_maxalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(maxalt, GeoFramework.DistanceUnit.Meter),true,false) + " (" + ConfigManager.myLanguageManager.Translate("max") + ")";
-            LBL_minalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(minalt, GeoFramework.DistanceUnit.Meter),true,false) + " (" + ConfigManager.myLanguageManager.Translate("min") + ")";
-            LBL_topspeed.Text = MeasurementsManager.FormatSpeed(new GeoFramework.Speed(topspeed, GeoFramework.SpeedUnit.MeterPerSecond)) + " (" + ConfigManager.myLanguageManager.Translate("max") + ")";
+            LBL_track_text.Text = ConfigManager.myLanguageManager.Translate("Track") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meters),false) + "]";
+            LBL_strecke.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meters),false,false);
+            LBL_beeline_text.Text = ConfigManager.myLanguageManager.Translate("Beeline") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meters),false) + "]";
+            LBL_beeline.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meters),false,false);
+            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meters),false) + "]";
+            LBL_diffh.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meters),false,false);
+            LBL_maxalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(maxalt, GeoFramework.DistanceUnit.Meters),true,false) + " (" + ConfigManager.myLanguageManager.Translate("max") + ")";
+            LBL_minalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(minalt, GeoFramework.DistanceUnit.Meters),true,false) + " (" + ConfigManager.myLanguageManager.Translate("min") + ")";
+            LBL_topspeed.Text = MeasurementsManager.FormatSpeed(new GeoFramework.Speed(topspeed, GeoFramework.SpeedUnit.MetersPerSecond)) + " (" + ConfigManager.myLanguageManager.Translate("max") + ")";
             LBL_curpos_text.Text = ConfigManager.myLanguageManager.Translate("Current position");
             LBL_curpos.Text = "-";
             LBL_startpos.Text = "-";
@@ -409,15 +409,15 @@ namespace GPSmeterPE_WM.Tabs
                         if (MeasurementsManager.OneTimeMeasurement.Count > 0)
                         {
                             // aktuelle Werte
-                            LBL_track_text.Text = ConfigManager.myLanguageManager.Translate("Track") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meter),false) + "]";
-                            LBL_strecke.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meter),false,false);
-                            LBL_beeline_text.Text = ConfigManager.myLanguageManager.Translate("Beeline") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false) + "]";
-                            LBL_beeline.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meter),false,false);
-                            LBL_maxalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(maxalt, GeoFramework.DistanceUnit.Meter),true,false) + " (max)";
-                            LBL_minalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(minalt, GeoFramework.DistanceUnit.Meter),true,false) + " (min)";
-                            LBL_topspeed.Text = MeasurementsManager.FormatSpeed(new GeoFramework.Speed(topspeed, GeoFramework.SpeedUnit.MeterPerSecond)) + " (max)";
-                            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false) + "]";
-                            LBL_diffh.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meter),false,false);
+                            LBL_track_text.Text = ConfigManager.myLanguageManager.Translate("Track") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meters),false) + "]";
+                            LBL_strecke.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(track, GeoFramework.DistanceUnit.Meters),false,false);
+                            LBL_beeline_text.Text = ConfigManager.myLanguageManager.Translate("Beeline") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meters),false) + "]";
+                            LBL_beeline.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(beeline, GeoFramework.DistanceUnit.Meters),false,false);
+                            LBL_maxalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(maxalt, GeoFramework.DistanceUnit.Meters),true,false) + " (max)";
+                            LBL_minalt.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(minalt, GeoFramework.DistanceUnit.Meters),true,false) + " (min)";
+                            LBL_topspeed.Text = MeasurementsManager.FormatSpeed(new GeoFramework.Speed(topspeed, GeoFramework.SpeedUnit.MetersPerSecond)) + " (max)";
+                            LBL_diffh_text.Text = ConfigManager.myLanguageManager.Translate("Altitude diff.") + " [" + MeasurementsManager.FormatLength_unitonly(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meters),false) + "]";
+                            LBL_diffh.Text = MeasurementsManager.FormatLength(new GeoFramework.Distance(diffh, GeoFramework.DistanceUnit.Meters),false,false);
 
                             LBL_startpos.Text = MeasurementsManager.FormatPosition(MeasurementsManager.OneTimeMeasurement.First.Position);
                             LBL_startpos_text.Text = ConfigManager.myLanguageManager.Translate("Starting position");
