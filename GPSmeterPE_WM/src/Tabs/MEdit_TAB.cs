@@ -346,7 +346,7 @@ namespace GPSmeterPE_WM.Tabs
 						
 						MeasurementPoint point = MeasurementsManager.CurrentMeasurement.Get(i);
 						
-						dr[ConfigManager.myLanguageManager.Translate("ID")] = (int)(i + 1);
+						dr[ConfigManager.myLanguageManager.Translate("ID")] = i + 1;
 						dr[ConfigManager.myLanguageManager.Translate("Timestamp")] = point.Timestamp.ToShortDateString() + " " + point.Timestamp.ToLongTimeString();
 						dr[ConfigManager.myLanguageManager.Translate("Location")] = MeasurementsManager.FormatPosition(point.Position);
 						dr[ConfigManager.myLanguageManager.Translate("Altitude")] = MeasurementsManager.FormatLength(point.Altitude, true, false);
