@@ -13,7 +13,7 @@ namespace GPSmeterPE_WM
         private MenuItem MI_action2;
         private RadioButton RAB_custom;
         private RadioButton RAB_po;
-        private TextBox TB_phone;
+        private TextBox TB_email;
         private TextBox TB_message;
         private ComboBox COB_contacts;
         private DialogHeader DH;
@@ -87,12 +87,12 @@ namespace GPSmeterPE_WM
             if (this.RAB_custom.Checked)
             {
                 this.RAB_po.Checked = false;
-                this.TB_phone.Enabled = true;
-                this.TB_phone.Focus();
+                this.TB_email.Enabled = true;
+                this.TB_email.Focus();
             }
             else
             {
-                this.TB_phone.Enabled = false;
+                this.TB_email.Enabled = false;
             }
         }
 
@@ -131,8 +131,8 @@ namespace GPSmeterPE_WM
                 }
                 else
                 {
-                    if (this.TB_phone.Text.Trim().Length > 0)
-                        return this.TB_phone.Text.Trim();
+                    if (this.TB_email.Text.Trim().Length > 0)
+                        return this.TB_email.Text.Trim();
                     else
                         return null;
                 }
@@ -215,7 +215,7 @@ namespace GPSmeterPE_WM
             this.MI_action2 = new System.Windows.Forms.MenuItem();
             this.RAB_custom = new System.Windows.Forms.RadioButton();
             this.RAB_po = new System.Windows.Forms.RadioButton();
-            this.TB_phone = new System.Windows.Forms.TextBox();
+            this.TB_email = new System.Windows.Forms.TextBox();
             this.TB_message = new System.Windows.Forms.TextBox();
             this.COB_contacts = new System.Windows.Forms.ComboBox();
             this.COB_eaccount = new System.Windows.Forms.ComboBox();
@@ -261,14 +261,14 @@ namespace GPSmeterPE_WM
             this.RAB_po.Text = "Choose contact from database";
             this.RAB_po.CheckedChanged += new System.EventHandler(this.RAB_po_CheckedChanged);
             // 
-            // TB_phone
+            // TB_email
             // 
-            this.TB_phone.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.TB_email.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.TB_phone.Location = new System.Drawing.Point(3, 121);
-            this.TB_phone.Name = "TB_phone";
-            this.TB_phone.Size = new System.Drawing.Size(234, 21);
-            this.TB_phone.TabIndex = 8;
+            this.TB_email.Location = new System.Drawing.Point(3, 121);
+            this.TB_email.Name = "TB_email";
+            this.TB_email.Size = new System.Drawing.Size(234, 21);
+            this.TB_email.TabIndex = 8;
             // 
             // TB_message
             // 
@@ -317,7 +317,7 @@ namespace GPSmeterPE_WM
             this.Controls.Add(this.DH);
             this.Controls.Add(this.RAB_custom);
             this.Controls.Add(this.RAB_po);
-            this.Controls.Add(this.TB_phone);
+            this.Controls.Add(this.TB_email);
             this.Controls.Add(this.TB_message);
             this.Controls.Add(this.COB_contacts);
             this.Menu = this.mainMenu1;
