@@ -18,7 +18,7 @@ namespace GPSmeterPE_WM.Tabs
         private System.Windows.Forms.Label LBL_bearing_text;
         private System.Windows.Forms.Label LBL_bearing;
         private System.Windows.Forms.Label LBL_distance;
-        private System.Windows.Forms.Label LBL_distance_test;
+        private System.Windows.Forms.Label LBL_distance_text;
         private System.Windows.Forms.Label LBL_eta_text;
         private System.Windows.Forms.Label LBL_eta;
         private GPSmeter_core.Controls.Compass_CTRL compass_CTRL1;
@@ -84,7 +84,7 @@ namespace GPSmeterPE_WM.Tabs
             this.LBL_bearing_text = new System.Windows.Forms.Label();
             this.LBL_bearing = new System.Windows.Forms.Label();
             this.LBL_distance = new System.Windows.Forms.Label();
-            this.LBL_distance_test = new System.Windows.Forms.Label();
+            this.LBL_distance_text = new System.Windows.Forms.Label();
             this.myTimer = new System.Windows.Forms.Timer();
             this.BTN_add = new OpenNETCF.Windows.Forms.Button2();
             this.BTN_edit = new OpenNETCF.Windows.Forms.Button2();
@@ -200,7 +200,7 @@ namespace GPSmeterPE_WM.Tabs
             this.PNL_detail.Controls.Add(this.LBL_bearing_text);
             this.PNL_detail.Controls.Add(this.LBL_bearing);
             this.PNL_detail.Controls.Add(this.LBL_distance);
-            this.PNL_detail.Controls.Add(this.LBL_distance_test);
+            this.PNL_detail.Controls.Add(this.LBL_distance_text);
             this.PNL_detail.Dock = System.Windows.Forms.DockStyle.Fill;
             this.PNL_detail.Location = new System.Drawing.Point(0, 0);
             this.PNL_detail.Name = "PNL_detail";
@@ -252,13 +252,13 @@ namespace GPSmeterPE_WM.Tabs
             this.LBL_distance.Size = new System.Drawing.Size(91, 20);
             this.LBL_distance.Text = "label1";
             // 
-            // LBL_distance_test
+            // LBL_distance_text
             // 
-            this.LBL_distance_test.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
-            this.LBL_distance_test.Location = new System.Drawing.Point(3, 3);
-            this.LBL_distance_test.Name = "LBL_distance_test";
-            this.LBL_distance_test.Size = new System.Drawing.Size(91, 20);
-            this.LBL_distance_test.Text = "label1";
+            this.LBL_distance_text.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+            this.LBL_distance_text.Location = new System.Drawing.Point(3, 3);
+            this.LBL_distance_text.Name = "LBL_distance_text";
+            this.LBL_distance_text.Size = new System.Drawing.Size(91, 20);
+            this.LBL_distance_text.Text = "label1";
             // 
             // myTimer
             // 

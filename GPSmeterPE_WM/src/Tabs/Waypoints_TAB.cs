@@ -39,7 +39,7 @@ namespace GPSmeterPE_WM.Tabs
         public void LocalizeForm()
         {
             LBL_bearing_text.Text = ConfigManager.myLanguageManager.Translate("Bearing");
-            LBL_distance_test.Text = ConfigManager.myLanguageManager.Translate("Distance");
+            LBL_distance_text.Text = ConfigManager.myLanguageManager.Translate("Distance");
             CMI_add.Text = ConfigManager.myLanguageManager.Translate("Add");
             CMI_delete.Text = ConfigManager.myLanguageManager.Translate("Delete");
             CMI_edit.Text = ConfigManager.myLanguageManager.Translate("Edit");
