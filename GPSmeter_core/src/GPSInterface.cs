@@ -24,8 +24,8 @@ namespace GPSmeter_core
             myinterpreter.Disconnected += new EventHandler(myinterpreter_Disconnected);
             myinterpreter.FixLost += new EventHandler(myinterpreter_FixLost);
             myinterpreter.FixObtained += new EventHandler(myinterpreter_FixObtained);
-            myinterpreter.MaximumHorizontalDilutionOfPrecision = new GeoFramework.Gps.DilutionOfPrecision((double)ConfigManager.maxhdop);
-            myinterpreter.MaximumVerticalDilutionOfPrecision = new GeoFramework.Gps.DilutionOfPrecision((double)ConfigManager.maxvdop);
+            myinterpreter.MaximumHorizontalDilutionOfPrecision = new GeoFramework.Gps.DilutionOfPrecision(ConfigManager.maxhdop);
+            myinterpreter.MaximumVerticalDilutionOfPrecision = new GeoFramework.Gps.DilutionOfPrecision(ConfigManager.maxvdop);
 
             myinterpreter.SentenceReceived += new NmeaSentenceEventHandler(myinterpreter_SentenceReceived);
 

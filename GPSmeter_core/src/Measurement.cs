@@ -306,7 +306,7 @@ namespace GPSmeter_core
         {
             MyStatus = MeasurementStatus.Running;
             MeasurementPoint lastAddedPoint = null;
-            long dtLastTime = (long)0;
+            long dtLastTime = 0;
             int logicFreq = 0;
             while (ConfigManager.schon_gemessen == false && isMeasuring)
             {
@@ -947,7 +947,7 @@ namespace GPSmeter_core
         {
             if (Status== MeasurementStatus.Running)
             {
-                int autoSaveCountThreshold = (int)(((double)Count) * 0.1); // 10% of previous points
+                int autoSaveCountThreshold = (int)(Count * 0.1); // 10% of previous points
                 if (autoSaveCountThreshold >= 10 && (Count - lastAutoSaveCount) >= autoSaveCountThreshold)
                 {
                     if (!Directory.Exists(Core.MeasurementsPath)) Directory.CreateDirectory(Core.MeasurementsPath);
@@ -1017,8 +1017,8 @@ namespace GPSmeter_core
                     sw.WriteLine("\'duration\';\'" + Core.PrepareForSave(MeteringTime) + "\'");
                     sw.WriteLine("\'distance3D\';\'" + Core.PrepareForSave(Distance3D.ToMeters().Value) + "\'");
                     sw.WriteLine("\'distance2D\';\'" + Core.PrepareForSave(Distance2D.ToMeters().Value) + "\'");
-                    sw.WriteLine("\'delayTimeMS\';\'" + Core.PrepareForSave((long)delayTimeMS) + "\'");
-                    sw.WriteLine("\'count\';\'" + Core.PrepareForSave((long)savecount) + "\'");
+                    sw.WriteLine("\'delayTimeMS\';\'" + Core.PrepareForSave(delayTimeMS) + "\'");
+                    sw.WriteLine("\'count\';\'" + Core.PrepareForSave(savecount) + "\'");
 
                     StringBuilder sb = new StringBuilder();
                     for (int i = 0; i < savecount; i++)
@@ -1063,7 +1063,7 @@ namespace GPSmeter_core
                 if (Count > 1)
                 {
 
-                    double secondsTotal = ((double)(MeteringTime.Ticks) / 10000000.0);
+                    double secondsTotal = MeteringTime.Ticks / 10000000.0;
                     if (secondsTotal == 0) return GeoFramework.Speed.AtRest;
 
                     double distance = Distance2D.ToMeters().Value;// Speicher die gefahrene Strecke in Metern!;
@@ -1081,7 +1081,7 @@ namespace GPSmeter_core
             {
                 if (Count > 1)
                 {
-                    double secondsTotal = ((double)(MeteringTime.Subtract(NoMoveTime).Ticks) / 10000000.0);
+                    double secondsTotal = MeteringTime.Subtract(NoMoveTime).Ticks / 10000000.0;
                     if (secondsTotal == 0) return GeoFramework.Speed.AtRest;
 
                     double distance = Distance2D.ToMeters().Value;// Speicher die gefahrene Strecke in Metern!;
