@@ -287,7 +287,7 @@ namespace GPSmeter_core.Controls
 						textsize = g.MeasureString(text, this.myfont);
 						g.FillRectangle(new SolidBrush(this.BackColor), this.Width-(int)(textsize.Width*1.1), 0, (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
 						g.DrawRectangle(new Pen(this.BorderColor), this.Width-(int)(textsize.Width*1.1), 0, (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
-						g.DrawString(text, myfont, new SolidBrush(this.ArrowColor), (Int32)(this.Width-(int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2)), (Int32)((int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2)));
+						g.DrawString(text, myfont, new SolidBrush(this.ArrowColor), this.Width-(int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2), (int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2));
 					}
 					if (distance.Length>0)
 					{
@@ -297,12 +297,12 @@ namespace GPSmeter_core.Controls
 						textsize = g.MeasureString(name, myfont_bold);
 						g.FillRectangle(new SolidBrush(this.BackColor), 0, 0, (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
 						g.DrawRectangle(new Pen(this.BorderColor), 0, 0, (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
-						g.DrawString(name, myfont_bold, new SolidBrush(this.ArrowColor), (Int32)((int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2)), (Int32)((int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2)));
+						g.DrawString(name, myfont_bold, new SolidBrush(this.ArrowColor), (int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2), (int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2));
 						//distance to waypoint
 						textsize = g.MeasureString(distance, myfont_bold);
 						g.FillRectangle(new SolidBrush(this.BackColor), this.Width-(int)(textsize.Width*1.1), this.Height-(int)(textsize.Height*1.1), (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
 						g.DrawRectangle(new Pen(this.BorderColor), this.Width-(int)(textsize.Width*1.1), this.Height-(int)(textsize.Height*1.1), (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
-						g.DrawString(distance, myfont, new SolidBrush(this.ArrowColor), (Int32)(this.Width-(int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2)), (Int32)(this.Height-(int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2)));
+						g.DrawString(distance, myfont, new SolidBrush(this.ArrowColor), this.Width-(int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2), this.Height-(int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2));
 						//ETA display
 						if (etaTS==TimeSpan.Zero) text = "-" + ConfigManager.myLanguageManager.Translate("stopped") + "-";
 						else
@@ -315,7 +315,7 @@ namespace GPSmeter_core.Controls
 						textsize = g.MeasureString(text, myfont_bold);
 						g.FillRectangle(new SolidBrush(this.BackColor), 0, this.Height-(int)(textsize.Height*1.1), (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
 						g.DrawRectangle(new Pen(this.BorderColor), 0, this.Height-(int)(textsize.Height*1.1), (int)(textsize.Width*1.1), (int)(textsize.Height*1.1));
-						g.DrawString(text, myfont, new SolidBrush(this.ArrowColor), (Int32)((int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2)), (Int32)(this.Height-(int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2)));
+						g.DrawString(text, myfont, new SolidBrush(this.ArrowColor), (int)(textsize.Width*1.1/2d)-(int)(textsize.Width/2), this.Height-(int)(textsize.Height*1.1/2d)-(int)(textsize.Height/2));
 					}
 				}
 				g.DrawRectangle(new Pen(this.BorderColor), 0, 0, Width-1, Height-1);

@@ -586,7 +586,7 @@ namespace GPSmeter_core.Controls
                     double pixpcount = 1;
                     if (this.Width < (endID - startID))
                     {
-                        pixpcount = (double)((double)(endID - startID) / (double)this.Width);
+                        pixpcount = (double)(endID - startID) / this.Width;
                         pointsToDraw = new Point[this.Width];
                     }
                     else
@@ -596,9 +596,9 @@ namespace GPSmeter_core.Controls
                     {
                         pointsToDraw[i] = new Point(
                             GetX(GetMeasurementPoint(
-                                startID + (int)(((double)i) * pixpcount)).Timestamp),
+                                startID + (int)(i * pixpcount)).Timestamp),
                             GetY(GetValue(
-                            (int)(startID + (int)(((double)i) * pixpcount)))));
+                            startID + (int)(i * pixpcount))));
                     }
 
                     DrawImage();
@@ -753,7 +753,7 @@ namespace GPSmeter_core.Controls
                 if (MeasurementsManager.CurrentMeasurement != null &&
                     Count > 1)
                 {
-                    return (int)(Count / zoomedValue);
+                    return Count / zoomedValue;
                 }
                 else
                     return 0;

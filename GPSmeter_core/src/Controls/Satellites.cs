@@ -284,16 +284,16 @@ namespace GPSmeter_core.Controls
             {
 
                 int sseparation = 2;
-                int swidth = (int)(((float)(clientrect.Width - ((interpreter.Satellites.Count - 1) * sseparation))) / (float)interpreter.Satellites.Count);
+                int swidth = (int)((float)(clientrect.Width - ((interpreter.Satellites.Count - 1) * sseparation)) / interpreter.Satellites.Count);
                 while ((sseparation < 7) && ((swidth) * interpreter.Satellites.Count + (sseparation * (interpreter.Satellites.Count - 1)) != (clientrect.Width - 1)))
                 {
                     sseparation += 1;
-                    swidth = (int)(((float)(clientrect.Width - ((interpreter.Satellites.Count - 1) * sseparation))) / (float)interpreter.Satellites.Count);
+                    swidth = (int)((float)(clientrect.Width - ((interpreter.Satellites.Count - 1) * sseparation)) / interpreter.Satellites.Count);
                 }
                 if (sseparation > 6)
                 {
                     sseparation = 2;
-                    swidth = (int)(((float)(clientrect.Width - ((interpreter.Satellites.Count - 1) * sseparation))) / (float)interpreter.Satellites.Count);
+                    swidth = (int)((float)(clientrect.Width - ((interpreter.Satellites.Count - 1) * sseparation)) / interpreter.Satellites.Count);
                 }
 
                 SignalToNoiseRatio max = SignalToNoiseRatio.FullSignal;

@@ -68,8 +68,8 @@ namespace GPSmeter_core.Controls
 
             offg.FillRectangle(new SolidBrush(BackColor), 0, 0, Width - 1, Height - 1);
             offg.DrawRectangle(new Pen(ForeColor), 0, 0, Width - 1, Height - 1);
-            offg.DrawString(Text.ToUpper(), f2, new SolidBrush(Color.White), (int)(3), (int)(2));
-            offg.DrawString(Text.ToUpper(), f2, new SolidBrush(c), (int)(2), (int)(1));
+            offg.DrawString(Text.ToUpper(), f2, new SolidBrush(Color.White), 3, 2);
+            offg.DrawString(Text.ToUpper(), f2, new SolidBrush(c), 2, 1);
             SizeF ms1 = offg.MeasureString(value1, f3);
             offg.DrawString(value1, f3, new SolidBrush(Color.White), (int)((Width - ms1.Width) / 2) + 1, (int)(Height / 2 - ms1.Height / 2) - 2 + 1);
             offg.DrawString(value1, f3, new SolidBrush(c), (int)((Width - ms1.Width) / 2), (int)(Height / 2 - ms1.Height / 2) - 2);
