@@ -176,7 +176,6 @@ namespace GPSmeter_core
 			double 		phi;
 			double 	        rlamda;
 			double  p;
-			double  DegToRad= rad2deg;
 			double ecc1 = (1-Math.Sqrt(1-eccSquared))/(1+Math.Sqrt(1-eccSquared));
 			double X=UTMEasting - 500000;
 			double Y=UTMNorthing;
@@ -193,18 +192,18 @@ namespace GPSmeter_core
 
 			femp = d1 /(a * (1 - eccSquared/4 -3*eccSquared*eccSquared/64 - 5*eccSquared*eccSquared*eccSquared/256));
 			e1 = femp + (3*ecc1/2 - 27*ecc1*ecc1*ecc1/32)*Math.Sin(2*femp) + (21*ecc1*ecc1/16 - 55*ecc1*ecc1*ecc1*ecc1/32 )*Math.Sin(4*femp) + (151*ecc1*ecc1*ecc1/96 )*Math.Sin(6*femp);
-			phi = e1*DegToRad;
+			phi = e1*rad2deg;
 			r1 = a / Math.Sqrt(1 - eccSquared*Math.Sin(e1)*Math.Sin(e1));
 			d1 = Math.Tan(e1)*Math.Tan(e1);
 			c = n*Math.Cos(e1)*Math.Cos(e1);
 			dphi = a*(1-eccSquared ) / Math.Pow(1-eccSquared*Math.Sin(e1) * Math.Sin(e1),1.5); 
 			dy = X/(r1*k0);
 			y = e1-r1*Math.Tan(e1)/dphi*(dy*dy/2-(5+3*d1+10*c-4*c*c-9*n)*dy*dy*dy*dy/24+(61 +90*d1+298*c+45*d1*d1-252*n-3*c*c)*dy*dy*dy*dy*dy*dy/720);
-			y=y*DegToRad;
+			y=y*rad2deg;
 			q1=(dy-(1+2*d1+c)*dy*dy*dy/6 + (5-2*c+28*d1-3*c*c+8*n+24*d1*d1)*dy*dy*dy*dy*dy/120);
 			q2=Math.Cos(e1);
 			rlamda=q1/q2;
-			p=(rlamda*DegToRad + zoneCM); 
+			p=(rlamda*rad2deg + zoneCM); 
 
 			// Set the output variables
 			Lat = y;
