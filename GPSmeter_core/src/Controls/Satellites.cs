@@ -189,8 +189,8 @@ namespace GPSmeter_core.Controls
                     case 270: name = ConfigManager.myLanguageManager.Translate("West")[0].ToString().ToUpper(); break;
                     default: name = degree.ToString(); break;
                 }
-                SizeF tend = g.MeasureString(name, f);
-                Point correction = CalculateTextpositionDifference(tend, degree, heading);
+                SizeF textsize = g.MeasureString(name, f);
+                Point correction = CalculateTextpositionDifference(textsize, degree, heading);
                 g.DrawString(name, f, new SolidBrush(ForeColor),
                     (float)(p2.X - correction.X), 
                     (float)(p2.Y - correction.Y));
@@ -220,8 +220,8 @@ namespace GPSmeter_core.Controls
                         }
                         using (Font old = f) f = new Font(FontFamily.GenericMonospace, old.Size - 1, FontStyle.Regular);
 
-                        double dur = (90 - interpreter.Satellites[satt].Elevation.DecimalDegrees) / 90;
-                        Point p = CalculateEndpoint(interpreter.Satellites[satt].Azimuth.DecimalDegrees, dur, heading, clientrect);
+                        double factor = (90 - interpreter.Satellites[satt].Elevation.DecimalDegrees) / 90;
+                        Point p = CalculateEndpoint(interpreter.Satellites[satt].Azimuth.DecimalDegrees, factor, heading, clientrect);
 
                         Color c = Color.Green;
                         if (!interpreter.Satellites[satt].IsFixed) c = Color.LightGray;
