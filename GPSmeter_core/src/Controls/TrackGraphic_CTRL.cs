@@ -1247,7 +1247,6 @@ namespace GPSmeter_core.Controls
 			GoogleMapsOI.IsLoading=true;
 			try
 			{
-				double tmpLon=Center.Longitude.DecimalDegrees;
 				double length=360;
 				double length2=180;
 				int newZoom=0;
