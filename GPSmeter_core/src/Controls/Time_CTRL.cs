@@ -52,12 +52,12 @@ namespace GPSmeter_core.Controls
 		{
 			Image image = new Bitmap(this.Width, this.Height);			
 			Graphics bufgr = Graphics.FromImage(image);
-			Font font9B = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
+			Font font8B = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold);
 			Font font12R = new Font(FontFamily.GenericMonospace, 12, FontStyle.Regular);
 			bufgr.FillRectangle(new SolidBrush(this.BackColor), 0, 0, this.Width - 1, this.Height - 1);			
 			bufgr.DrawRectangle(new Pen(this.ForeColor), 0, 0, this.Width, this.Height);			
-			bufgr.DrawString(header.ToUpper(), font9B, new SolidBrush(Color.White), 3, 2);
-			bufgr.DrawString(header.ToUpper(), font9B, new SolidBrush(this.ForeColor), 2, 1);
+			bufgr.DrawString(header.ToUpper(), font8B, new SolidBrush(Color.White), 3, 2);
+			bufgr.DrawString(header.ToUpper(), font8B, new SolidBrush(this.ForeColor), 2, 1);
 			SizeF bsize = bufgr.MeasureString(timeval, font12R);
 			bufgr.DrawString(timeval, font12R, new SolidBrush(Color.White), (int)((this.Width - bsize.Width) / 2.0f) + 1, this.Height - (int)bsize.Height - 2 + 1);
 			bufgr.DrawString(timeval, font12R, new SolidBrush(this.ForeColor), (int)((this.Width - bsize.Width) / 2.0f), this.Height - (int)bsize.Height - 2);
@@ -69,7 +69,7 @@ namespace GPSmeter_core.Controls
 			bufgr.DrawString(lowerText, font12R, new SolidBrush(this.ForeColor), (int)((this.Width - testsize.Width) / 2.0f), this.Height - (int)bsize.Height - 6 - (int)testsize.Height);
 			e.Graphics.DrawImage(image, 0, 0);
 			
-			font9B.Dispose();font9B = null;
+			font8B.Dispose();font8B = null;
 			font12R.Dispose();font12R = null;
 			bufgr.Dispose();bufgr = null;
 			image.Dispose();image = null;

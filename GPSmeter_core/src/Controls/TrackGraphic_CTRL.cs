@@ -435,7 +435,7 @@ namespace GPSmeter_core.Controls
 			if(ShowLegend)
 			{
 				//calculating circles
-				Font fnt7=new Font(FontFamily.GenericMonospace,8,FontStyle.Regular);
+				Font fnt8=new Font(FontFamily.GenericMonospace,8,FontStyle.Regular);
 				Point pointCenter;
 				Point pointWest;
 				Point pointNorth;
@@ -465,21 +465,21 @@ namespace GPSmeter_core.Controls
 						+"\r\n["+ConfigManager.myLanguageManager.Translate("Height").ToUpper()[0]+"] "+FormatLength(tmpDistanceNorth)
 						+"\r\n["+ConfigManager.myLanguageManager.Translate("Radius").ToUpper()[0]+"] "+FormatLength(Radius.Divide(2))
 						+"\r\n[Zoom] "+(ZoomLevel-zoomBuf);
-					SizeF sZ=g.MeasureString(txt,fnt7);
+					SizeF sZ=g.MeasureString(txt,fnt8);
 					if(ConfigManager.IsVGA)
 					{
 						g.FillRectangle(new SolidBrush(Color.LightGray),	4				,	Height-10-((int)sZ.Height)	,2+(int)sZ.Width+2	,2+(int)sZ.Height+2	);
 						g.DrawRectangle(new Pen(Color.Gray)				,	4				,	Height-10-((int)sZ.Height)	,2+(int)sZ.Width+2	,2+(int)sZ.Height+2	);
-						g.DrawString(txt								,	fnt7							,new SolidBrush(Color.Black)	,4+2			,Height-8-(int)sZ.Height		);
+						g.DrawString(txt								,	fnt8							,new SolidBrush(Color.Black)	,4+2			,Height-8-(int)sZ.Height		);
 					}
 					else
 					{
 						g.FillRectangle(new SolidBrush(Color.LightGray)	,	2				,	Height-5 -((int)sZ.Height)	, 1+(int)sZ.Width+ 1	,1+(int)sZ.Height+1		);
 						g.DrawRectangle(new Pen(Color.Gray)				,	2				,	Height-5 -((int)sZ.Height)	, 1+(int)sZ.Width+ 1	,1+(int)sZ.Height+1		);
-						g.DrawString(txt								,	fnt7							,new SolidBrush(Color.Black)	,	2+1				,	Height-4 -(int)sZ.Height		);
+						g.DrawString(txt								,	fnt8							,new SolidBrush(Color.Black)	,	2+1				,	Height-4 -(int)sZ.Height		);
 					}
 				}
-				fnt7.Dispose();
+				fnt8.Dispose();
 			}
 		}
 		private void DrawLayer(Graphics g,Image layer,Point shifter)
