@@ -432,11 +432,11 @@ namespace GPSmeter_core
 
                     // Distance 2D
                     newLegLength2D = MeasurementsManager.CalculateDistance2D(mp2.Latitude.DecimalDegrees, mp2.Longitude.DecimalDegrees, mp1.Latitude.DecimalDegrees, mp1.Longitude.DecimalDegrees);
-                    Distance2D += new GeoFramework.Distance(newLegLength2D, GeoFramework.DistanceUnit.Meter);
+                    Distance2D += new GeoFramework.Distance(newLegLength2D, GeoFramework.DistanceUnit.Meters);
 
                     // Distance 3D
                     newLegLength3D = MeasurementsManager.CalculateDistance3D(mp2.Latitude.DecimalDegrees, mp2.Longitude.DecimalDegrees, mp2.Altitude.ToMeters().Value, mp1.Latitude.DecimalDegrees, mp1.Longitude.DecimalDegrees, mp1.Altitude.ToMeters().Value);
-                    Distance3D += new GeoFramework.Distance(newLegLength3D, GeoFramework.DistanceUnit.Meter);
+                    Distance3D += new GeoFramework.Distance(newLegLength3D, GeoFramework.DistanceUnit.Meters);
 
                     // Save results to Trackpoint
                     mp1.Distance2D = new GeoFramework.Distance(this.Distance2D.Value, this.Distance2D.Units);
@@ -879,8 +879,8 @@ namespace GPSmeter_core
                                 case "status":  loadedStatus = (MeasurementStatus)(int.Parse(parts[1].Trim(new char[] { '\'' }))); break;
                                 case "nomoveduration": NoMoveTime = Core.PrepareTimeSpanFromLoad(parts[1].Trim(new char[] { '\'' })); break;
                                 case "duration": MeteringTime = Core.PrepareTimeSpanFromLoad(parts[1].Trim(new char[] { '\'' })); break;
-                                case "distance3D": Distance3D = new Distance(Core.PrepareDoubleFromLoad(parts[1].Trim(new char[] { '\'' })), DistanceUnit.Meter); break;
-                                case "distance2D": Distance2D = new Distance(Core.PrepareDoubleFromLoad(parts[1].Trim(new char[] { '\'' })), DistanceUnit.Meter); break;
+                                case "distance3D": Distance3D = new Distance(Core.PrepareDoubleFromLoad(parts[1].Trim(new char[] { '\'' })), DistanceUnit.Meters); break;
+                                case "distance2D": Distance2D = new Distance(Core.PrepareDoubleFromLoad(parts[1].Trim(new char[] { '\'' })), DistanceUnit.Meters); break;
                                 case "delayTimeMS": delayTimeMS = Core.PrepareIntegerFromLoad(parts[1].Trim(new char[] { '\'' })); break;
                                 case "count":
                                     MPStatusCounter = Core.PrepareIntegerFromLoad(parts[1].Trim(new char[] { '\'' }));
@@ -1111,9 +1111,9 @@ namespace GPSmeter_core
 
                     // Entfernung 2D
                     double newLegLength2D = MeasurementsManager.CalculateDistance2D(first.Latitude.DecimalDegrees, first.Longitude.DecimalDegrees, last.Latitude.DecimalDegrees, last.Longitude.DecimalDegrees);
-                    return new GeoFramework.Distance(newLegLength2D, GeoFramework.DistanceUnit.Meter);
+                    return new GeoFramework.Distance(newLegLength2D, GeoFramework.DistanceUnit.Meters);
                 }
-                else return new Distance(0, DistanceUnit.Meter);
+                else return new Distance(0, DistanceUnit.Meters);
             }
         }
 
@@ -1134,9 +1134,9 @@ namespace GPSmeter_core
                         last.Latitude.DecimalDegrees,
                         last.Longitude.DecimalDegrees,
                         last.Altitude.ToMeters().Value);
-                    return new GeoFramework.Distance(newLegLength3D, GeoFramework.DistanceUnit.Meter);
+                    return new GeoFramework.Distance(newLegLength3D, GeoFramework.DistanceUnit.Meters);
                 }
-                else return new Distance(0, DistanceUnit.Meter);
+                else return new Distance(0, DistanceUnit.Meters);
             }
         }
 

@@ -7,7 +7,6 @@ namespace GeoFramework
     public enum DistanceUnit
     {
         Meters = 0,
-        Meter = Meters,
         Kilometers = 1,
         Feet = 2,
         NauticalMiles = 3,
