@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Drawing;
 using System.Xml;
 using MASPware;
@@ -403,15 +402,9 @@ namespace GPSmeter_core
 
 						myImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-						StringBuilder sb = new StringBuilder();
 						Base64Encoder bEnc = new Base64Encoder(ms.ToArray());
 
-						char[] ch = bEnc.GetEncoded();
-
-						for (int a = 0; a < ch.Length; a++)
-							sb.Append(ch[a]);
-
-						XmlCDataSection cdata = xmlDocument.CreateCDataSection(sb.ToString());
+						XmlCDataSection cdata = xmlDocument.CreateCDataSection(new string(bEnc.GetEncoded()));
 						imageNode.AppendChild(cdata);
 						overlayNode.AppendChild(imageNode);
 					}

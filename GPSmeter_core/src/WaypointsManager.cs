@@ -267,14 +267,7 @@ namespace GPSmeter_core
                         switch (elem)
                         {
                             case "image":
-                                StringBuilder str = new StringBuilder(reader.Value.Trim());
-                                string data = str.ToString();
-                                char[] bytes = new char[data.Length];
-                                for (int i = 0; i < data.Length; i++)
-                                {
-                                    bytes[i] = data[i];
-                                }
-                                Base64Decoder image = new Base64Decoder(bytes);
+                                Base64Decoder image = new Base64Decoder(reader.Value.Trim().ToCharArray());
                                 wpt.Image = new System.Drawing.Bitmap(new System.IO.MemoryStream(image.GetDecoded()));
                                 break;
                         }
@@ -368,12 +361,8 @@ namespace GPSmeter_core
                         XmlNode image = doc.CreateElement("image");
                         System.IO.MemoryStream data = new MemoryStream();
                         waypoint.Image.Save(data, ImageFormat.Jpeg);
-                        StringBuilder str = new StringBuilder();
                         Base64Encoder enc = new Base64Encoder(data.ToArray());
-                        char[] bytes = enc.GetEncoded();
-                        for (int i = 0; i < bytes.Length; i++)
-                            str.Append(bytes[i]);
-                        XmlCDataSection cdata = doc.CreateCDataSection(str.ToString());
+                        XmlCDataSection cdata = doc.CreateCDataSection(new string(enc.GetEncoded()));
                         image.AppendChild(cdata);
                         root.AppendChild(image);
                     }
